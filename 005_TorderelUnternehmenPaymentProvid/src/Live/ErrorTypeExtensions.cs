@@ -1,0 +1,27 @@
+/*
+ * Converts a service error array into one PaymentProviderServiceException that keeps each error's
+ * code and messages.
+ */
+using Torderel.Unternehmen.PaymentProvider.Common;
+using System;
+using System.Text;
+
+namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
+{
+  public static class ErrorTypeExtensions
+  {
+    public static Exception ToException(this ErrorType[] that)
+    {
+      PaymentProviderServiceException result = new PaymentProviderServiceException();
+
+      StringBuilder messageBuilder = new StringBuilder();
+      // Errors are added in array order; an empty array produces an exception with no errors.
+      foreach (ErrorType activErrorType in that)
+      {
+        result.AddError(new PaymentProviderError { ErrorCode = activErrorType.ErrorCode, ShortMessage = activErrorType.ShortMessage, LongMessage = activErrorType.LongMessage });
+      }
+
+      return result;
+    }
+  }
+}

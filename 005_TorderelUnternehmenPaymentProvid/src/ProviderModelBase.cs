@@ -1,0 +1,221 @@
+/*
+ * Provides the shared service logic for PayPal accounts, which the live and file-replay variants
+ * build on. Transactions are split into separate gross and fee cash-ledger items. Transaction
+ * refreshes go to one of two abstract paging strategies, chosen by a setting. When an account is
+ * attached, its transaction-detail requests are routed to an abstract handler that each subclass
+ * supplies. Configuration is read on every access, so setting changes take effect without caching.
+ */
+using Torderel.Unternehmen.PaymentProvider.Common;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Configuration;
+using System.Linq;
+using System.Text;
+
+namespace Torderel.Unternehmen.PaymentProvider.PayPal
+{
+  internal abstract class ProviderModelBase : ProviderBase
+  {
+    protected event EventHandler GetTransactionDetailsAsyncFinished;
+
+    public override string Caption { get { return "PayPal"; } }
+
+    /// <summary>
+    /// Reads the UseReceiptId app setting on every access; a missing or unparsable value leaves
+    /// result at false.
+    /// </summary>
+    public bool UseReceiptId
+    {
+      get
+      {
+        string configValue = ConfigurationManager.AppSettings.Get("UseReceiptId");
+        bool result = false;
+        bool.TryParse(configValue, out result);
+        return result;
+      }
+    }
+
+    protected abstract void OnGetTransactionDetailsAsyncInternal(object sender, AccountTransactionDetailsEventArgs accountTransactionDetailsEventArgs);
+
+    /// <summary>
+    /// Each transaction yields zero, one or two ledger items, gross first and then fee, so a
+    /// payment with a fee becomes two separate entries. Items that are not TransactionBase make the
+    /// cast throw.
+    /// </summary>
+    public override IEnumerable<ICashLedgerItem> ConvertTransactions(IEnumerable<INotifyPropertyChanged> transactions)
+    {
+      IList<ICashLedgerItem> result = new List<ICashLedgerItem>();
+      foreach (TransactionBase activTransaction in transactions.Cast<TransactionBase>())
+      {
+        // If transaction is a fee only, grossAmount is null.
+        if (activTransaction.GrossAmount != 0.0)
+          result.Add(new GrossCashLedgerItem(activTransaction));
+        // If transaction has no fee, feeAmount is null.
+        if (activTransaction.FeeAmount != 0.0)
+        {
+          result.Add(new FeeCashLedgerItem(activTransaction));
+        }
+      }
+
+      return result;
+    }
+
+    /// <summary>
+    /// Builds a one-line description of the counterparty. It uses the InfoTemplate setting when no
+    /// invoice details were fetched, and assembles the description from the invoice fields
+    /// otherwise.
+    /// </summary>
+    private string CreateTransactionExtendInfo(TransactionBase sandboxTransaction, string typeName)
+    {
+      StringBuilder infoBuilder = new StringBuilder();
+      if (sandboxTransaction.InvoiceInformation == null)
+      {
+        // The template receives six arguments in this order: typeName, name or "-", email or "-",
+        // state, timestamp and transaction id.
+        infoBuilder.Append(string.Format(Properties.Settings.Default.InfoTemplate, typeName,
+          string.IsNullOrEmpty(sandboxTransaction.Name) ? "-" : sandboxTransaction.Name,
+          string.IsNullOrEmpty(sandboxTransaction.Email) ? "-" : sandboxTransaction.Email,
+          sandboxTransaction.State, sandboxTransaction.Timestamp, sandboxTransaction.TransactionId));
+        return infoBuilder.ToString();
+      }
+      else
+      {
+        // Name
+        if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.Name))
+        {
+          infoBuilder.Append(sandboxTransaction.InvoiceInformation.Name);
+        }
+        else if (!string.IsNullOrEmpty(sandboxTransaction.Name))
+        {
+          infoBuilder.Append(sandboxTransaction.Name);
+        }
+        else
+        {
+          infoBuilder.Append(sandboxTransaction.Email);
+        }
+        // Address
+        if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.Street))
+        {
+          infoBuilder.Append(string.Format(", {0}", sandboxTransaction.InvoiceInformation.Street));
+        }
+
+        if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.AdditionalStreetInfo))
+        {
+          infoBuilder.Append(string.Format(", {0}", sandboxTransaction.InvoiceInformation.AdditionalStreetInfo));
+        }
+
+        // Country and postal code are only written when a city is present, e.g. city "Berlin",
+        // country "Germany", postal "10115" gives ", (Germany) 10115 Berlin".
+        if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.CityName))
+        {
+          infoBuilder.Append(",");
+          if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.CountryName))
+          {
+            infoBuilder.Append(string.Format(" ({0})", sandboxTransaction.InvoiceInformation.CountryName));
+          }
+
+          if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.PostalCode))
+          {
+            infoBuilder.Append(string.Format(" {0}", sandboxTransaction.InvoiceInformation.PostalCode));
+          }
+
+          infoBuilder.Append(string.Format(" {0}", sandboxTransaction.InvoiceInformation.CityName));
+        }
+
+        // ReceiptId or TransactionId
+        if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.ReceiptID))
+        {
+          infoBuilder.Append(string.Format(", {0}", sandboxTransaction.InvoiceInformation.ReceiptID));
+        }
+        else
+        {
+          infoBuilder.Append(string.Format(", {0}", sandboxTransaction.TransactionId));
+        }
+
+        return infoBuilder.ToString();
+      }
+    }
+
+    protected override void RefreshTransactionsInternal(object sender, AccountTransactionRefreshRequestEventArgs e)
+    {
+      // The sender is cast with as, so a sender that is not a BackgroundWorker reaches the loaders
+      // as null.
+      BackgroundWorker backgroundWorker = sender as BackgroundWorker;
+
+      // The ServersidePaging setting selects which abstract loading strategy the subclass runs.
+      if (Properties.Settings.Default.ServersidePaging)
+      {
+        LoadTransactionsServersidePaged(backgroundWorker, e);
+      }
+      else
+      {
+        LoadTransactionsEquablyPaged(backgroundWorker, e);
+      }
+    }
+
+    protected override Common.IAccount CreateAccount(Common.ICredentials credentials)
+    {
+      ProgressChangedEvent(Properties.Resources.AccountOpen);
+
+      var account = new AccountModel(this) { Credentials = credentials };
+
+      return account;
+    }
+
+    protected override void AttachAccount(Common.IAccount account)
+    {
+      // The base registration runs before the detail handler is hooked up.
+      base.AttachAccount(account);
+
+      AccountModel apiAccount = account as AccountModel;
+
+      // The account is expected to be an AccountModel, so that its detail requests reach
+      // OnGetTransactionDetailsAsync and through it the subclass handler.
+      apiAccount.GetTransactionDetailsAsync += OnGetTransactionDetailsAsync;
+    }
+
+    protected void OnGetTransactionDetailsAsync(object sender, AccountTransactionDetailsEventArgs accountTransactionDetailsEventArgs)
+    {
+      OnGetTransactionDetailsAsyncInternal(sender, accountTransactionDetailsEventArgs);
+    }
+
+    protected abstract void LoadTransactionsServersidePaged(BackgroundWorker backgroundWoker,
+      AccountTransactionRefreshRequestEventArgs e);
+
+    protected abstract void LoadTransactionsEquablyPaged(BackgroundWorker backgroundWoker,
+      AccountTransactionRefreshRequestEventArgs e);
+
+    /// <summary>
+    /// Estimates a page count from the last successful page size, assuming pages of twice that
+    /// size. For example, a size of 100 and a frameSize of 1000 give 1000/200 = 5. A stored size of
+    /// zero or less always gives 1.
+    /// </summary>
+    protected int DefaultPageCount(int frameSize)
+    {
+      int result;
+
+      if (Properties.Settings.Default.LastSuccessfullPageSize > 0)
+      {
+        if ((Properties.Settings.Default.LastSuccessfullPageSize * 2) < frameSize)
+        {
+          result = (int) (frameSize/(Properties.Settings.Default.LastSuccessfullPageSize*2.0));
+          if (result < 1)
+            result = 1;
+        }
+        else
+        {
+          // This branch does no clamping, so a size of 100 and a frameSize of 150 give 150/200,
+          // which truncates to 0.
+          result = (int) (frameSize/(Properties.Settings.Default.LastSuccessfullPageSize*2.0));
+        }
+      }
+      else
+      {
+        result = 1;
+      }
+
+      return result;
+    }
+  }
+}

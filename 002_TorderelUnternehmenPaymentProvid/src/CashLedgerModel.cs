@@ -431,12 +431,12 @@ namespace Torderel.Unternehmen.PaymentProvider
             // does not affect entries of this batch.
             foreach (var item in items)
             {
-                // Item entries get the gross account and Charge entries the fee account; any other
+                // Gross entries get the gross account and Fee entries the fee account; any other
                 // type gets account 0.
                 switch (item.Type)
                 {
-                    case CashLedgerItemType.Item: item.AccountNo = that.GrossAccount; break;
-                    case CashLedgerItemType.Charge: item.AccountNo = that.FeeAccount; break;
+                    case CashLedgerItemType.Gross: item.AccountNo = that.GrossAccount; break;
+                    case CashLedgerItemType.Fee: item.AccountNo = that.FeeAccount; break;
                     default: item.AccountNo = 0; break;
                 }
 

@@ -11,7 +11,7 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using System.IO;
-using TORDEREL.BEDI.FILEUPLOAD;
+using TORDEREL.BEDI;
 
 namespace Torderel.Unternehmen.PaymentProvider
 {
@@ -183,8 +183,8 @@ namespace Torderel.Unternehmen.PaymentProvider
 
         private bool UploadFile(CashLedgerModel destination, FileInfo file)
         {
-            BEDIFileUpload upload = new BEDIFileUpload();
-            int errorCode = upload.Run(
+            FileUploadStarter upload = new FileUploadStarter();
+            int errorCode = upload.DoRDSZipFileToBEDI(
                 destination.Consultant.ToString(), 
                 destination.Client.ToString(), 
                 file.FullName, 
@@ -193,7 +193,7 @@ namespace Torderel.Unternehmen.PaymentProvider
                 string.Empty, 
                 string.Empty, 
                 string.Empty);
-            // Only -1 from Run counts as failure; every other return code is treated as
+            // Only -1 from DoRDSZipFileToBEDI counts as failure; every other return code is treated as
             // transferred.
             return errorCode != -1;
         }

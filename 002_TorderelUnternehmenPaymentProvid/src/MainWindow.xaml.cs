@@ -87,6 +87,11 @@ namespace Torderel.Unternehmen.PaymentProvider
             }
         }
 
+        private void MainWindow1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            ((MainWindowModel)this.DataContext).PrepareCloseCommand.Execute(null);
+        }
+
         private void AccountsTab_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Nothing happens while no account is stored. Otherwise CurrentUsedAccount must be a

@@ -19,7 +19,6 @@ namespace Torderel.Unternehmen.PaymentProvider
   using Torderel.Unternehmen.PaymentProvider.Common;
   using Torderel.Unternehmen.PaymentProvider.Common.Wpf;
   using Torderel.Unternehmen.PaymentProvider.PayPal.Properties;
-  using Torderel.Unternehmen.PaymentProvider.PayPal.Wpf.Model;
 
   /// <summary>
   /// Bound as the window's data context. Dispose releases the MainModel it creates, and

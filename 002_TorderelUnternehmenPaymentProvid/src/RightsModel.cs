@@ -11,6 +11,7 @@
 namespace Torderel.Unternehmen.PaymentProvider
 {
     using TORDEREL.BEDI;
+    using BEDI.BWS;
     using global::Torderel.Unternehmen.PaymentProvider.Common;
     using System;
     using System.ComponentModel;

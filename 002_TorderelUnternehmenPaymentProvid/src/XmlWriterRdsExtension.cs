@@ -61,7 +61,7 @@ namespace Torderel.Unternehmen.PaymentProvider
       writer.WriteAttributeString("xsi", "schemaLocation", null, "http://xml.vendor.example/bedi/tps/document/v03.0 Document_v030.xsd");
     }
 
-    public static void WriteElementHeader(this XmlWriter writer, DateTime date, string description, int? consultantNumber, int? clientNumber, string clientName, string repository)
+    public static void WriteElementHeader(this XmlWriter writer, DateTime date, string description, int? consultantNumber, int? clientNumber, string clientName = null, string repository = null)
     {
       writer.WriteStartElement("header");
       writer.WriteElementString("date", date.ToString("yyyy-MM-ddTHH:mm:ss"));

@@ -216,11 +216,12 @@ public abstract class AccountBase : NotifyPropertyChangedBase, IAccount, INotify
 
     /// <summary>
     /// Conversion is done by the provider, so AccountProvider must be set before this or any
-    /// forwarded collection change.
+    /// forwarded collection change. Only what FilterAddList lets through is converted, as for
+    /// the forwarded changes.
     /// </summary>
     public virtual IEnumerable<ICashLedgerItem> ConvertTransactions()
     {
-        return AccountProvider.ConvertTransactions(Transactions);
+        return AccountProvider.ConvertTransactions(FilterAddList(Transactions));
     }
 
     protected virtual void OnTransactionPropertyChanged(object sender, PropertyChangedEventArgs e)

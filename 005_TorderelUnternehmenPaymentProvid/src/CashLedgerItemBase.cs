@@ -89,7 +89,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
             BookingTextCreator = BuildTextCreater(_ => this.DefaultText(), GetBookingTextStrategy());
             // The cost ids have an empty default, unlike the other texts.
             CostIdCreator = BuildTextCreater(_ => string.Empty, this.GetCost1Strategy());
-            CostId2Creator = BuildTextCreater(_ => string.Empty, Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Cost2Strategy);
+            CostId2Creator = BuildTextCreater(_ => string.Empty, this.GetCost2Strategy());
         }
 
         #endregion

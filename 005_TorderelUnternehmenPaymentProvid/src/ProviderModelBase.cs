@@ -205,9 +205,8 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
         }
         else
         {
-          // This branch does no clamping, so a size of 100 and a frameSize of 150 give 150/200,
-          // which truncates to 0.
-          result = (int) (frameSize/(Properties.Settings.Default.LastSuccessfullPageSize*2.0));
+          // A frame no longer than two stored page sizes fits into one page.
+          result = 1;
         }
       }
       else

@@ -485,12 +485,12 @@ namespace TORDEREL.BEDI
     {
       try
       {
-        // Deletes the subkey tree with the given name below BEDI_NV only if it can be opened;
+        // Deletes the value with the given name below BEDI_NV only if the key can be opened;
         // errors are printed to the console and not rethrown.
-        RegistryKey reg_CU = Registry.CurrentUser.OpenSubKey("SOFTWARE\\BEDI_NV\\" + key);
+        RegistryKey reg_CU = Registry.CurrentUser.OpenSubKey("SOFTWARE\\BEDI_NV", true);
         if ( reg_CU != null )
         {
-          Registry.CurrentUser.DeleteSubKeyTree("SOFTWARE\\BEDI_NV\\" + key);
+          reg_CU.DeleteValue(key, false);
         }
       }
       catch(Exception ex)

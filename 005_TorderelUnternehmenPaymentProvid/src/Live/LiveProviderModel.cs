@@ -327,6 +327,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
             // The starting slice count comes from the base class, which is given the span in
             // seconds.
             int pageCount = DefaultPageCount(spanInSeconds);
+            bool sucess;
             do
             {
                 // Each attempt starts over from an empty result, so pages from a failed attempt
@@ -338,7 +339,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                 // and the slices [0,33333], [33334,66667] and [66668,100000].
                 var pageTime = spanInSeconds / pageCount;
                 DateTime iterationTo = iterationFrom.AddSeconds(pageTime);
-                var sucess = true;
+                sucess = true;
                 // Loads all slices except the last one. The loop stops at the first failed page or
                 // when cancellation is requested.
                 for (int i = 0; i < (pageCount - 1) && sucess != false; i++)

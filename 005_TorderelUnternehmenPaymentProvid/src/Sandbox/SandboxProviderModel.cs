@@ -20,8 +20,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
     using Torderel.Unternehmen.PaymentProvider.PayPal.Diagnostics;
     using Torderel.Unternehmen.PaymentProvider.PayPal.Properties;
     using ErrorType = Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox.ErrorType;
-    using PaymentTransactionClassCodeType = Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox.PaymentTransactionClassCodeType;
-    using TransactionSearchResponse = Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox.TransactionSearchResponse;
+    using ICredentials = Torderel.Unternehmen.PaymentProvider.Common.ICredentials;
 
     /// <summary>
     ///   Repräsentiert den Provider für die Zusammenarbeit mit dem PayPal Sandbox
@@ -96,7 +95,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                                                     };
 
                     // Einstellung für Proxy-Server
-                    if (ProxyCredentialHelper.ProxyCredentialsNeeded == ProxyCredentialHelper.ProxyNeedCredentials.True)
+                    if (ProxyCredentialHelper.ProxyCredentialsNeeded == ProxyCredentialHelper.ProxyNeedCredentials.Yes)
                     {
                         // Basic proxy authentication is switched on only when
                         // ProxyCredentialHelper reports that credentials are needed; otherwise the
@@ -372,6 +371,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
             // Berechnet die Anzahl der Abfragezeitspannen
             var totalSeconds = (int)(endAccountingDate - startAccountingDate).TotalSeconds;
             var pageCount = this.DefaultPageCount(totalSeconds);
+            bool success;
 
             do
             {
@@ -393,7 +393,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
 
                 // Starts true so that the first page is read; a false from TryReadPage stops the
                 // for loop before the next page.
-                bool success = true;
+                success = true;
 
                 // Zeitspannen abarbeiten
                 for (int index = 0; index < pageCount - 1 && success != false; index++)

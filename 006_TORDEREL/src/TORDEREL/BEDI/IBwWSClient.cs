@@ -2,7 +2,9 @@ using System;
 using System.Net;
 using System.Web.Services.Protocols;
 using System.Web;
+using System.Configuration;
 using TORDEREL.BEDI.Logging;
+using BEDI.BWS;
 
 namespace TORDEREL.BEDI
 {
@@ -26,7 +28,8 @@ namespace TORDEREL.BEDI
 				return;
 			}
 
-			Uri uri = new Uri("http://www.secure.example/ibwWS2/services/IbwWSService");
+			// Adresse des Webservice: appSettings-Schlüssel "BediWSUrl", sonst die feste Adresse
+			Uri uri = new Uri(ConfigurationManager.AppSettings["BediWSUrl"] ?? "http://www.secure.example/ibwWS2/services/IbwWSService");
 
 			ws = new IbwWSServiceImpService();
 			HttpRedirectionManager.GetHttpRedirection(ref uri);
@@ -341,7 +344,7 @@ namespace TORDEREL.BEDI
 			{
 				Init();
 				result = ws.checkGebuchteBelege(berater, mandant, guids);
-				if (result.ungebuchteGuids.Length == 0 && result.ungebuchteGuids.Length == 0) 
+				if (result.gebuchteGuids.Length == 0 && result.ungebuchteGuids.Length == 0) 
 				{
 					return null;
 				}

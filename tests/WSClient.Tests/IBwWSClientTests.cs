@@ -1,0 +1,190 @@
+// B1-B5: IBwWSClient against the BEDI stand-in (stubs/BediServer), started here on a free port.
+using System;
+using System.Configuration;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using BEDI.BWS;
+using TORDEREL.BEDI;
+using Xunit;
+
+namespace WSClient.Tests
+{
+    public sealed class BediService : IDisposable
+    {
+        public readonly BediServer.Server Server;
+        public readonly string Url;
+        /// <summary>The tests' one client: under Mono the appSettings are gone once a SOAP proxy was made (System.Web takes them over).</summary>
+        public readonly IBwWSClient Client = new IBwWSClient();
+
+        public BediService()
+        {
+            Url = ConfigurationManager.AppSettings["BediWSUrl"];
+            Server = new BediServer.Server(new Uri(Url).Port, Path.Combine(Path.GetTempPath(), "wsclient-tests-" + Guid.NewGuid()));
+            File.WriteAllLines(Path.Combine(Server.Folder, "IbwWSService.txt"), new[]
+            {
+                "mandant;100;1;Eins", "mandant;100;2;Zwei",
+                "recht;100;1;1;1", "recht;100;2;1;0",
+                "belegtyp;100;1;1;Kassenbuch", "belegtyp;100;1;2;Bankauszug",
+                "ablage;100;1;Buchhaltung;Kasse;PayPal",
+                "version;A.dll;1.2.0.0",
+            });
+            Server.Start();
+            Client.Init();
+        }
+
+        /// <summary>A document the service received: an upload of the client with the given zip entries.</summary>
+        public void Receive(string berater, string mandant, string guid, params string[] entries)
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Server.Folder, "Uploads")).FullName;
+            using (ZipArchive zip = ZipFile.Open(Path.Combine(folder, guid + ".zip"), ZipArchiveMode.Create))
+                foreach (string entry in entries)
+                    using (StreamWriter w = new StreamWriter(zip.CreateEntry(entry).Open()))
+                        w.Write("<x/>");
+            File.WriteAllLines(Path.Combine(folder, guid + ".txt"), new[] { "BERATER=" + berater, "MANDANT=" + mandant, "ibw_auftrag_guid=" + guid });
+        }
+
+        public void Dispose()
+        {
+            Server.Dispose();
+            Directory.Delete(Server.Folder, true);
+        }
+    }
+
+    public class IBwWSClientTests : IClassFixture<BediService>
+    {
+        private readonly BediService service;
+        private readonly IBwWSClient client;
+
+        public IBwWSClientTests(BediService service)
+        {
+            this.service = service;
+            client = service.Client;
+        }
+
+        [Theory]
+        [InlineData("1", 1, 1)]
+        [InlineData("2", 1, 0)]
+        [InlineData("1", 3, null)]
+        public void B1_RechteInfoAbfragen_GivesTheRightOfTheAtomId(string mandant, int atomId, int? expected)
+        {
+            Assert.Equal(expected, client.rechteInfoAbfragen("100", mandant, atomId)._atomRecht);
+        }
+
+        [Fact]
+        public void B2_MasterData_OfTheClient()
+        {
+            service.Receive("100", "2", "m-1", "document.xml");
+
+            Assert.Contains(client.getBelegMandanten(), m => m.berater == "100" && m.mandant == "2");
+            Assert.Equal(new[] { "Kassenbuch", "Bankauszug" }, client.getBelegTypen("100", "1"));
+            Assert.Equal(new[] { 1, 2 }, client.getTOBelegTypen("100", "1").Select(t => t.id));
+            TOWSAblagestruktur ablage = Assert.Single(client.getAblageStruktur("100", "1"));
+            Assert.Equal("Buchhaltung/Kasse/PayPal", ablage.kategorie + "/" + ablage.ordner + "/" + ablage.register);
+            Assert.Empty(client.getBelegTypen("100", "2"));
+        }
+
+        [Fact]
+        public void B3_Documents_ReceivedAndMarked()
+        {
+            service.Receive("100", "1", "b-1", "document.xml", "2024-01.xml");
+            service.Receive("100", "1", "b-2", "document.xml");
+
+            Assert.Equal(new[] { "b-3" }, client.getNichtvorhandeneBelegIds("100", "1", new[] { "b-1", "b-2", "b-3" }));
+            TOWSPruefErgebnis pruefung = client.checkGebuchteBelege("100", "1", new[] { "b-1", "b-2" });
+            Assert.Equal(new[] { "b-1", "b-2" }, pruefung.ungebuchteGuids);
+
+            Assert.True(client.setBelegInfo("100", "1", new[]
+            {
+                new TOWSBeleg { guid = "b-1", blgGebuchtJN = true, belegBearbeitungshinweis = "gebucht am 02.01." },
+                new TOWSBeleg { guid = "b-2", blgGebuchtJN = true },
+            }));
+            Assert.False(client.setBelegInfo("100", "1", new[] { new TOWSBeleg { guid = "b-3" } }));
+
+            TOWSBeleg[] belege = client.getBelegInfo("100", "1", new[] { "b-1", "b-3" });
+            Assert.Equal("gebucht am 02.01.", belege[0].belegBearbeitungshinweis);
+            Assert.True(belege[0].blgGebuchtJN);
+            Assert.Null(belege[1]);
+            // All booked: the result still names them
+            pruefung = client.checkGebuchteBelege("100", "1", new[] { "b-1", "b-2" });
+            Assert.Equal(new[] { "b-1", "b-2" }, pruefung.gebuchteGuids);
+            Assert.Empty(pruefung.ungebuchteGuids);
+
+            TOImportProtokoll protokoll = client.getImportProtokoll("100", "1", "b-1", true);
+            Assert.Equal(2, protokoll.anzahlBelege);
+            Assert.StartsWith("2024-01.xml", protokoll.protokollSaetze[1]);
+            Assert.Null(client.getImportProtokoll("100", "1", "b-2", false).protokollSaetze);
+        }
+
+        [Fact]
+        public void B3_NothingFound_GivesNull()
+        {
+            service.Receive("100", "1", "n-1", "document.xml");
+
+            Assert.Null(client.getNichtvorhandeneBelegIds("100", "1", new[] { "n-1" }));
+            Assert.Null(client.getBelegInfo("100", "1", new[] { "n-2" }));
+            Assert.Null(client.checkGebuchteBelege("100", "1", new string[0]));
+        }
+
+        [Fact]
+        public void B4_ComponentVersions()
+        {
+            Assert.Equal(new[] { "1.2.0.0", "" }, client.getDllVersion(new[] { "A.dll", "B.dll" }));
+            Assert.True(client.checkDllVersion("A.dll", "1.2.0.0"));
+            // A fault whose detail is not "code,text" gives its text
+            BEDIHttpException e = Assert.Throws<BEDIHttpException>(() => client.checkDllVersion("A.dll", "1.1.0.0"));
+            Assert.Equal("Version 1.1.0.0 von A.dll ist veraltet, aktuell ist 1.2.0.0", e.Message);
+        }
+
+        [Fact]
+        public void B5_UnknownClient_GivesTheServiceTextWithItsCode()
+        {
+            BEDIHttpException e = Assert.Throws<BEDIHttpException>(() => client.getBelegTypen("100", "9"));
+            Assert.Equal("Mandant 9 des Beraters 100 ist unbekannt Fehlercode: 2", e.Message);
+            e = Assert.Throws<BEDIHttpException>(() => client.getImportProtokoll("100", "1", "x-9", false));
+            Assert.Equal("Auftrag x-9 ist nicht vorhanden Fehlercode: 3", e.Message);
+        }
+
+        [Fact]
+        public void B5_Redirection_IsFollowedAndCached()
+        {
+            // A client whose address BediWSUrl the service redirects: in an AppDomain of its own with its own configuration
+            string data = Path.Combine(service.Server.Folder, "IbwWSService.txt"), config = Path.Combine(service.Server.Folder, "alt.config");
+            string alt = service.Server.BaseUrl + "ibwWS2/services/Alt";
+            string[] lines = File.ReadAllLines(data);
+            File.WriteAllText(config, "<configuration><appSettings><add key='BediWSUrl' value='" + alt + "'/></appSettings></configuration>");
+            AppDomain domain = AppDomain.CreateDomain("Alt", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+            try
+            {
+                File.AppendAllLines(data, new[] { "umleitung;/ibwWS2/services/Alt;" + service.Url });
+                RedirectedClient client = (RedirectedClient)domain.CreateInstanceAndUnwrap(typeof(RedirectedClient).Assembly.FullName, typeof(RedirectedClient).FullName);
+                Assert.Equal(1, client.Right());
+
+                // The address now leads nowhere; the next client's Init still finds the redirection it was given
+                File.WriteAllLines(data, lines.Concat(new[] { "umleitung;/ibwWS2/services/Alt;http://127.0.0.1:1/nirgends" }));
+                Assert.Equal(service.Url, client.Redirection(alt));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                File.WriteAllLines(data, lines);
+            }
+        }
+    }
+
+    public class RedirectedClient : MarshalByRefObject
+    {
+        public int? Right()
+        {
+            return new IBwWSClient().rechteInfoAbfragen("100", "1", 1)._atomRecht;
+        }
+
+        /// <summary>What Init of a further client gets (its own reading of BediWSUrl fails under Mono, see BediService.Client).</summary>
+        public string Redirection(string url)
+        {
+            Uri uri = new Uri(url);
+            HttpRedirectionManager.GetHttpRedirection(ref uri);
+            return uri.AbsoluteUri;
+        }
+    }
+}

@@ -208,10 +208,7 @@ namespace Torderel.Unternehmen.PaymentProvider
 
       WriteCurrencyCodeElement(writer, row.CurrencyCode);
       WriteInvoiceIdElement(writer, row.InvoiceId);
-      if (!string.IsNullOrEmpty(row.BookingText))
-      {
-        WriteBookingTextElement(writer, row.BookingText);
-      }
+      WriteBookingTextElement(writer, row.BookingText);
 
       writer.WriteEndElement();
     }

@@ -2,8 +2,8 @@
 // http://xml.torderel.de/ibwws2/v01/BEDI) below /ibwWS2/services/ (see Server.cs). It answers from its own data:
 // - IbwWSService.txt (the server folder's copy, else the one beside this program): clients of each advisor, their
 //   rights per atom id, document types, filing structure, component versions and redirections of service addresses;
-// - the documents received: the uploads Upload.cs stored below the server folder (Uploads), with the states set by
-//   setBeleg kept in Belegstatus.txt in the server folder.
+// - the documents received: the uploads Upload.cs kept below the server folder (BERATER/MANDANT/GUID.ext with the
+//   form fields in GUID.txt), with the states set by setBeleg kept in Belegstatus.txt in the server folder.
 // An unknown advisor or client answers a fault BelegWSException with the detail "code,text".
 using System;
 using System.Collections.Generic;
@@ -170,9 +170,11 @@ namespace BediServer
                     Document upload = Documents(server, berater, mandant).FirstOrDefault(d => d.Guid == Value(call, "auftragsID"));
                     if (upload == null)
                         throw new FaultException("3,Auftrag " + Value(call, "auftragsID") + " ist nicht vorhanden");
-                    string[] entries;
-                    using (ZipArchive zip = ZipFile.OpenRead(upload.Zip))
-                        entries = zip.Entries.Select(e => e.FullName + ": übernommen (" + e.Length + " Bytes)").ToArray();
+                    // One line per document: the entries of an uploaded zip, else the file itself
+                    string[] entries = new[] { Path.GetFileName(upload.File) + ": übernommen (" + new FileInfo(upload.File).Length + " Bytes)" };
+                    if (upload.File.EndsWith(".zip", StringComparison.OrdinalIgnoreCase))
+                        using (ZipArchive zip = ZipFile.OpenRead(upload.File))
+                            entries = zip.Entries.Where(e => e.Name.Length > 0).Select(e => e.FullName + ": übernommen (" + e.Length + " Bytes)").ToArray();
                     w.WriteStartElement(op + "Return");
                     Field(w, "auftragsID", upload.Guid);
                     Field(w, "anzahlBelege", entries.Length.ToString());
@@ -213,10 +215,10 @@ namespace BediServer
             return data.Where(l => l[0] == "version" && l[1] == dll).Select(l => l[2]).FirstOrDefault();
         }
 
-        /// <summary>An upload stored by Upload.cs: its form fields BERATER, MANDANT and ibw_auftrag_guid, and the zip.</summary>
+        /// <summary>An upload kept by Upload.cs: its form fields BERATER, MANDANT and ibw_auftrag_guid, and the file.</summary>
         private class Document
         {
-            public string Berater, Mandant, Guid, Zip;
+            public string Berater, Mandant, Guid, File;
         }
 
         private static IEnumerable<Document> Documents(Server server, string berater, string mandant)
@@ -227,18 +229,14 @@ namespace BediServer
         private static List<Document> Documents(Server server)
         {
             List<Document> documents = new List<Document>();
-            string folder = Path.Combine(server.Folder, "Uploads");
-            if (!Directory.Exists(folder))
-                return documents;
-            foreach (string zip in Directory.GetFiles(folder, "*.zip"))
+            foreach (string fields in Directory.GetDirectories(server.Folder).SelectMany(Directory.GetDirectories).SelectMany(d => Directory.GetFiles(d, "*.txt")))
             {
-                string fields = Path.ChangeExtension(zip, ".txt");
-                if (!File.Exists(fields))
-                    continue;
-                Dictionary<string, string> form = File.ReadAllLines(fields).Where(l => l.Contains("="))
-                    .ToDictionary(l => l.Substring(0, l.IndexOf('=')), l => l.Substring(l.IndexOf('=') + 1));
-                if (form.ContainsKey("BERATER") && form.ContainsKey("MANDANT") && form.ContainsKey("ibw_auftrag_guid"))
-                    documents.Add(new Document { Berater = form["BERATER"], Mandant = form["MANDANT"], Guid = form["ibw_auftrag_guid"], Zip = zip });
+                Dictionary<string, string> form = new Dictionary<string, string>();
+                foreach (string line in File.ReadAllLines(fields).Where(l => l.Contains("=")))
+                    form[line.Substring(0, line.IndexOf('='))] = line.Substring(line.IndexOf('=') + 1);
+                if (form.ContainsKey("BERATER") && form.ContainsKey("MANDANT") && form.ContainsKey("ibw_auftrag_guid") && form.ContainsKey("file"))
+                    documents.Add(new Document { Berater = form["BERATER"], Mandant = form["MANDANT"], Guid = form["ibw_auftrag_guid"],
+                        File = fields.Substring(0, fields.Length - 4) + Path.GetExtension(form["file"]) });
             }
             return documents;
         }
@@ -316,7 +314,7 @@ namespace BediServer
             {
             }
 
-            public FaultException(string code, string codeNs, string detail) : base(detail.Substring(detail.IndexOf(',') + 1))
+            public FaultException(string code, string codeNs, string detail) : base(detail)
             {
                 Code = code;
                 CodeNs = codeNs;

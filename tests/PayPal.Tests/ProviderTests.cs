@@ -86,22 +86,23 @@ namespace PayPal.Tests
         [Fact]
         public void RefreshAsync_TwoMonthRecording_GivesLedgerEntriesWithTextsOfTheSettings()
         {
-            var boundary = new DateTime(2024, 1, 25, 12, 0, 0);
+            var boundary = new DateTime(2024, 1, 25, 12, 0, 0, DateTimeKind.Utc);
             Recordings.Write("TransactionSearch",
                 Recordings.Page(Recordings.Error("11002"),
-                    Recordings.Transaction("T4-000000000000A", new DateTime(2024, 2, 20, 9, 30, 0), "50.00", "-1.75"),
-                    Recordings.Transaction("T3-000000000000B", new DateTime(2024, 2, 3, 16, 0, 0), "20.00", "-0.90"),
+                    Recordings.Transaction("T4-000000000000A", new DateTime(2024, 2, 20, 9, 30, 0, DateTimeKind.Utc), "50.00", "-1.75"),
+                    Recordings.Transaction("T3-000000000000B", new DateTime(2024, 2, 3, 16, 0, 0, DateTimeKind.Utc), "20.00", "-0.90"),
                     Recordings.Transaction("T2-000000000000C", boundary, "30.00", "-1.20")),
                 Recordings.Page(null,
                     Recordings.Transaction("T2-000000000000C", boundary, "30.00", "-1.20"),
-                    Recordings.Transaction("A1-000000000000D", new DateTime(2024, 1, 10, 8, 0, 0), "99.00", null, "Authorization"),
-                    Recordings.Transaction("T1-000000000000E", new DateTime(2024, 1, 5, 10, 0, 0), "10.00", null)));
+                    Recordings.Transaction("A1-000000000000D", new DateTime(2024, 1, 10, 8, 0, 0, DateTimeKind.Utc), "99.00", null, "Authorization"),
+                    Recordings.Transaction("T1-000000000000E", new DateTime(2024, 1, 5, 10, 0, 0, DateTimeKind.Utc), "10.00", null)));
             var provider = ProviderModelFactory.CreateInstance();
             var account = Open(provider);
             var messages = new List<string>();
             provider.ProgressChanged += (sender, e) => messages.Add((string)e.UserState);
 
-            using (new SettingScope("PayPalLoadDetails", false, "BookingTextStrategy", "PayPal {0},Name", "FeeBookingTextStrategy", "Gebühr {0},TransactionId"))
+            using (new SettingScope("PayPalLoadDetails", false, "BookingTextStrategy", "PayPal {0},Name", "FeeBookingTextStrategy", "Gebühr {0},TransactionId",
+                "Cost2Strategy", "K{0},Type", "FeeCost2Strategy", "G{0},Type"))
             {
                 Recordings.RefreshAndWait(account, From, To, 1);
 
@@ -120,7 +121,9 @@ namespace PayPal.Tests
                 Assert.Equal("PayPal Kunde T4-000000000000A", gross.BookingText);
                 Assert.Equal("Gebühr T4-000000000000A", fee.BookingText);
                 Assert.Equal("T4-000000000", gross.InvoiceId);
-                Assert.Equal(string.Format(Settings.Default.InfoTemplate, "Geb.", "Kunde T4-000000000000A", "kunde@shop.example", "Completed", new DateTime(2024, 2, 20, 9, 30, 0), "T4-000000000000A"), fee.Information);
+                Assert.Equal("KPayment", gross.CostCategoryId2);
+                Assert.Equal("GPayment", fee.CostCategoryId2);
+                Assert.Equal(string.Format(Settings.Default.InfoTemplate, "Geb.", "Kunde T4-000000000000A", "kunde@shop.example", "Completed", new DateTime(2024, 2, 20, 9, 30, 0, DateTimeKind.Utc).ToLocalTime(), "T4-000000000000A"), fee.Information);
             }
         }
 
@@ -128,8 +131,8 @@ namespace PayPal.Tests
         public void RefreshAsync_WithLoadDetails_FillsInvoiceInformation_10004LeavesNone()
         {
             Recordings.Write("TransactionSearch", Recordings.Page(null,
-                Recordings.Transaction("T1", new DateTime(2024, 1, 5, 10, 0, 0), "10.00", "-0.50"),
-                Recordings.Transaction("T2", new DateTime(2024, 1, 6, 10, 0, 0), "12.00", null)));
+                Recordings.Transaction("T1", new DateTime(2024, 1, 5, 10, 0, 0, DateTimeKind.Utc), "10.00", "-0.50"),
+                Recordings.Transaction("T2", new DateTime(2024, 1, 6, 10, 0, 0, DateTimeKind.Utc), "12.00", null)));
             var details = new PaymentTransactionType
             {
                 PayerInfo = new PayerInfoType { Address = new AddressType { Name = "Muster GmbH", Street1 = "Hauptstr. 1", PostalCode = "1010", CityName = "Wien", CountryName = "Austria" } },
@@ -149,7 +152,8 @@ namespace PayPal.Tests
             Assert.False(account.Busy);
             var gross = account.ConvertTransactions().First();
             Assert.Equal("RE-2024/0001", gross.InvoiceId);
-            Assert.Equal("Muster GmbH, Hauptstr. 1, (Austria) 1010 Wien | Brt.Completed'RE-2024/0001-XYZ' um 10:00:00", gross.Information);
+            Assert.Equal("Muster GmbH, Hauptstr. 1, (Austria) 1010 Wien | Brt.Completed'RE-2024/0001-XYZ' um "
+                + new DateTime(2024, 1, 5, 10, 0, 0, DateTimeKind.Utc).ToLocalTime().ToString("HH:mm:ss"), gross.Information);
         }
 
         [Fact]
@@ -157,7 +161,7 @@ namespace PayPal.Tests
         {
             var provider = ProviderModelFactory.CreateInstance();
             var account = Open(provider);
-            Recordings.Write("TransactionSearch", Recordings.Page(null, Recordings.Transaction("T1", new DateTime(2024, 1, 5, 10, 0, 0), "10.00", null)));
+            Recordings.Write("TransactionSearch", Recordings.Page(null, Recordings.Transaction("T1", new DateTime(2024, 1, 5, 10, 0, 0, DateTimeKind.Utc), "10.00", null)));
             Recordings.RefreshAndWait(account, From, To, 1);
             PaymentProviderErrorEventArgs error = null;
             provider.ProviderErrorOccured += (sender, e) => error = e;

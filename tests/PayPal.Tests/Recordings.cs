@@ -31,6 +31,10 @@ namespace PayPal.Tests
                 .GetType("Torderel.Unternehmen.PaymentProvider.PayPal.Diagnostics.RequestResponseRecorder`2")
                 .MakeGenericType(typeof(TRequest), typeof(TResponse));
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            foreach (var stale in Directory.GetFiles("Recordings", "*_Live_" + type + ".xml"))
+            {
+                File.Delete(stale);
+            }
             var recorder = Activator.CreateInstance(recorderType, flags, null, new object[] { "Live", type }, null);
             foreach (var pair in pairs)
             {

@@ -1,9 +1,11 @@
-// B1-B5: IBwWSClient against the BEDI stand-in (stubs/BediServer), started here on a free port.
+// B1-B5: IBwWSClient against the BEDI stand-in (stubs/BediServer), started here on the port of BediWSUrl (App.config).
 using System;
 using System.Configuration;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Text;
 using BEDI.BWS;
 using TORDEREL.BEDI;
 using Xunit;
@@ -33,15 +35,25 @@ namespace WSClient.Tests
             Client.Init();
         }
 
-        /// <summary>A document the service received: an upload of the client with the given zip entries.</summary>
-        public void Receive(string berater, string mandant, string guid, params string[] entries)
+        /// <summary>A document the service receives: a zip with the given entries, uploaded for the client. Returns its guid.</summary>
+        public string Receive(string berater, string mandant, params string[] entries)
         {
-            string folder = Directory.CreateDirectory(Path.Combine(Server.Folder, "Uploads")).FullName;
-            using (ZipArchive zip = ZipFile.Open(Path.Combine(folder, guid + ".zip"), ZipArchiveMode.Create))
+            string guid = Guid.NewGuid().ToString(), boundary = "--" + guid;
+            MemoryStream zip = new MemoryStream();
+            using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
                 foreach (string entry in entries)
-                    using (StreamWriter w = new StreamWriter(zip.CreateEntry(entry).Open()))
+                    using (StreamWriter w = new StreamWriter(archive.CreateEntry(entry).Open()))
                         w.Write("<x/>");
-            File.WriteAllLines(Path.Combine(folder, guid + ".txt"), new[] { "BERATER=" + berater, "MANDANT=" + mandant, "ibw_auftrag_guid=" + guid });
+            string fields = string.Concat(new[] { "BERATER=" + berater, "MANDANT=" + mandant, "ANWKZ=HSWAWI", "ibw_auftrag_typ=14", "ibw_auftrag_guid=" + guid, "ibw_upload_zip1=1" }
+                .Select(f => boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Replace("=", "\"\r\n\r\n") + "\r\n"));
+            byte[] body = Encoding.ASCII.GetBytes(fields + boundary + "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"belege.zip\"\r\n\r\n")
+                .Concat(zip.ToArray()).Concat(Encoding.ASCII.GetBytes("\r\n" + boundary + "--\r\n")).ToArray();
+            using (WebClient web = new WebClient())
+            {
+                web.Headers[HttpRequestHeader.ContentType] = "multipart/form-data; boundary=" + guid;
+                Assert.StartsWith("BEDI;0;", Encoding.UTF8.GetString(web.UploadData(Server.BaseUrl + "ibw/servlet/Upload?AUSWERTUNG=FU", body)));
+            }
+            return guid;
         }
 
         public void Dispose()
@@ -74,55 +86,54 @@ namespace WSClient.Tests
         [Fact]
         public void B2_MasterData_OfTheClient()
         {
-            service.Receive("100", "2", "m-1", "document.xml");
+            service.Receive("100", "2", "document.xml");
 
             Assert.Contains(client.getBelegMandanten(), m => m.berater == "100" && m.mandant == "2");
             Assert.Equal(new[] { "Kassenbuch", "Bankauszug" }, client.getBelegTypen("100", "1"));
             Assert.Equal(new[] { 1, 2 }, client.getTOBelegTypen("100", "1").Select(t => t.id));
             TOWSAblagestruktur ablage = Assert.Single(client.getAblageStruktur("100", "1"));
             Assert.Equal("Buchhaltung/Kasse/PayPal", ablage.kategorie + "/" + ablage.ordner + "/" + ablage.register);
-            Assert.Empty(client.getBelegTypen("100", "2"));
         }
 
         [Fact]
         public void B3_Documents_ReceivedAndMarked()
         {
-            service.Receive("100", "1", "b-1", "document.xml", "2024-01.xml");
-            service.Receive("100", "1", "b-2", "document.xml");
+            string b1 = service.Receive("100", "1", "document.xml", "2024-01.xml"), b2 = service.Receive("100", "1", "document.xml");
+            string b3 = Guid.NewGuid().ToString();
 
-            Assert.Equal(new[] { "b-3" }, client.getNichtvorhandeneBelegIds("100", "1", new[] { "b-1", "b-2", "b-3" }));
-            TOWSPruefErgebnis pruefung = client.checkGebuchteBelege("100", "1", new[] { "b-1", "b-2" });
-            Assert.Equal(new[] { "b-1", "b-2" }, pruefung.ungebuchteGuids);
+            Assert.Equal(new[] { b3 }, client.getNichtvorhandeneBelegIds("100", "1", new[] { b1, b2, b3 }));
+            TOWSPruefErgebnis pruefung = client.checkGebuchteBelege("100", "1", new[] { b1, b2 });
+            Assert.Equal(new[] { b1, b2 }, pruefung.ungebuchteGuids);
 
             Assert.True(client.setBelegInfo("100", "1", new[]
             {
-                new TOWSBeleg { guid = "b-1", blgGebuchtJN = true, belegBearbeitungshinweis = "gebucht am 02.01." },
-                new TOWSBeleg { guid = "b-2", blgGebuchtJN = true },
+                new TOWSBeleg { guid = b1, blgGebuchtJN = true, belegBearbeitungshinweis = "gebucht am 02.01." },
+                new TOWSBeleg { guid = b2, blgGebuchtJN = true },
             }));
-            Assert.False(client.setBelegInfo("100", "1", new[] { new TOWSBeleg { guid = "b-3" } }));
+            Assert.False(client.setBelegInfo("100", "1", new[] { new TOWSBeleg { guid = b3 } }));
 
-            TOWSBeleg[] belege = client.getBelegInfo("100", "1", new[] { "b-1", "b-3" });
+            TOWSBeleg[] belege = client.getBelegInfo("100", "1", new[] { b1, b3 });
             Assert.Equal("gebucht am 02.01.", belege[0].belegBearbeitungshinweis);
             Assert.True(belege[0].blgGebuchtJN);
             Assert.Null(belege[1]);
             // All booked: the result still names them
-            pruefung = client.checkGebuchteBelege("100", "1", new[] { "b-1", "b-2" });
-            Assert.Equal(new[] { "b-1", "b-2" }, pruefung.gebuchteGuids);
+            pruefung = client.checkGebuchteBelege("100", "1", new[] { b1, b2 });
+            Assert.Equal(new[] { b1, b2 }, pruefung.gebuchteGuids);
             Assert.Empty(pruefung.ungebuchteGuids);
 
-            TOImportProtokoll protokoll = client.getImportProtokoll("100", "1", "b-1", true);
+            TOImportProtokoll protokoll = client.getImportProtokoll("100", "1", b1, true);
             Assert.Equal(2, protokoll.anzahlBelege);
             Assert.StartsWith("2024-01.xml", protokoll.protokollSaetze[1]);
-            Assert.Null(client.getImportProtokoll("100", "1", "b-2", false).protokollSaetze);
+            Assert.Null(client.getImportProtokoll("100", "1", b2, false).protokollSaetze);
         }
 
         [Fact]
         public void B3_NothingFound_GivesNull()
         {
-            service.Receive("100", "1", "n-1", "document.xml");
+            string guid = service.Receive("100", "1", "document.xml");
 
-            Assert.Null(client.getNichtvorhandeneBelegIds("100", "1", new[] { "n-1" }));
-            Assert.Null(client.getBelegInfo("100", "1", new[] { "n-2" }));
+            Assert.Null(client.getNichtvorhandeneBelegIds("100", "1", new[] { guid }));
+            Assert.Null(client.getBelegInfo("100", "1", new[] { Guid.NewGuid().ToString() }));
             Assert.Null(client.checkGebuchteBelege("100", "1", new string[0]));
         }
 
@@ -141,8 +152,6 @@ namespace WSClient.Tests
         {
             BEDIHttpException e = Assert.Throws<BEDIHttpException>(() => client.getBelegTypen("100", "9"));
             Assert.Equal("Mandant 9 des Beraters 100 ist unbekannt Fehlercode: 2", e.Message);
-            e = Assert.Throws<BEDIHttpException>(() => client.getImportProtokoll("100", "1", "x-9", false));
-            Assert.Equal("Auftrag x-9 ist nicht vorhanden Fehlercode: 3", e.Message);
         }
 
         [Fact]

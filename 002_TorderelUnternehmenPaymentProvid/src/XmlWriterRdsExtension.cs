@@ -208,7 +208,10 @@ namespace Torderel.Unternehmen.PaymentProvider
 
       WriteCurrencyCodeElement(writer, row.CurrencyCode);
       WriteInvoiceIdElement(writer, row.InvoiceId);
-      WriteBookingTextElement(writer, row.BookingText);
+      if (!string.IsNullOrEmpty(row.BookingText))
+      {
+        WriteBookingTextElement(writer, row.BookingText);
+      }
 
       writer.WriteEndElement();
     }

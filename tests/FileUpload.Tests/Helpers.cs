@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
@@ -15,7 +14,7 @@ namespace FileUpload.Tests
 {
     /// <summary>
     /// Answers the modal dialogs the code opens (message boxes, file dialogs): a WinForms timer on the
-    /// calling thread hands each open form but the kept ones to answer (default: its OK button).
+    /// calling thread hands each open form but the kept ones to answer (default: its accept button, OK).
     /// </summary>
     internal sealed class Dialogs : IDisposable
     {
@@ -31,7 +30,7 @@ namespace FileUpload.Tests
                     if (Array.IndexOf(keep, form) >= 0)
                         continue;
                     Titles.Add(form.Text);
-                    (answer ?? (f => f.Controls.OfType<Button>().First(b => b.DialogResult == DialogResult.OK).PerformClick()))(form);
+                    (answer ?? (f => f.AcceptButton.PerformClick()))(form);
                     return;
                 }
             };

@@ -62,6 +62,7 @@ namespace Program.Tests
         [InlineData("DiscountAmount", 0, "discountAmount", null)]
         [InlineData("InvoiceId", "", "invoiceId", null)]
         [InlineData("Information", "", "information", null)]
+        [InlineData("BookingText", "", "bookingText", null)]
         public void CashLedgerElement_WritesFieldsInRange_AndOmitsEmptyOrOutOfRangeOptionalOnes(string property, object value, string element, string expected)
         {
             Assert.Equal(expected, (string)Write(property, value).Element(element));
@@ -86,8 +87,7 @@ namespace Program.Tests
         [InlineData("Amount", -1e10, typeof(OverflowException))]
         [InlineData("CurrencyCode", "EU", typeof(OverflowException))]
         [InlineData("CurrencyCode", null, typeof(OverflowException))]
-        [InlineData("BookingText", "", typeof(MissingFieldException))]
-        public void CashLedgerElement_RefusesBadAmountCurrencyAndMissingBookingText(string property, object value, Type exception)
+        public void CashLedgerElement_RefusesBadAmountAndCurrency(string property, object value, Type exception)
         {
             Assert.Throws(exception, () => Write(property, value));
         }

@@ -49,9 +49,6 @@ namespace Torderel.Unternehmen.PaymentProvider
       this.model.PropertyChanged += (sender, e) => this.NotifyPropertyChangedEvent(e.PropertyName);
 
       this.CashLedger = new CashLedgerViewModel(this.model.CashLedger);
-      // The ledger view model's progress reports feed OnProgressChangedEvent, which updates State
-      // and ProgressPercentage.
-      this.CashLedger.ProgressChanged += this.OnProgressChangedEvent;
 
       this.AccountViews = new ObservableCollection<IWpfAccount>();
 
@@ -76,7 +73,15 @@ namespace Torderel.Unternehmen.PaymentProvider
 
       set
       {
+        // Only the view model held here feeds OnProgressChangedEvent, which updates State and
+        // ProgressPercentage; the one it replaces no longer does.
+        if (this.cashLedger != null)
+        {
+          this.cashLedger.ProgressChanged -= this.OnProgressChangedEvent;
+        }
+
         this.cashLedger = value;
+        this.cashLedger.ProgressChanged += this.OnProgressChangedEvent;
         this.NotifyPropertyChangedEvent("CashLedger");
       }
     }
@@ -198,6 +203,8 @@ namespace Torderel.Unternehmen.PaymentProvider
           var provider = this.AccountManager.ChooseProvider();
           provider.ProgressChanged += this.OnProgressChangedEvent;
 
+          // The account in use keeps this session's ledger settings in its slots.
+          SaveSettingsToCurrentUsedAccount();
           // Also update the CashLedger. 
           var newAccount = provider.OpenAccount();
           LoadCashLedgerSettingsForUsedPayPalAccount();
@@ -285,14 +292,16 @@ namespace Torderel.Unternehmen.PaymentProvider
       // double.Parse throws, for example on a null or non-numeric string.
       var usedAccountOptions = Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts[currentAccountIndex];
 
-      Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.Consutant = int.Parse(usedAccountOptions[3]);
-      Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.Client = int.Parse(usedAccountOptions[4]);
-      Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.CashLedgerFindMode = int.Parse(usedAccountOptions[5]);
+      // Consultant, client, find mode, caption and number go through the ledger model, whose
+      // setters restart the rights check and recompute the ledger target's readiness.
+      this.model.CashLedger.Consultant = int.Parse(usedAccountOptions[3]);
+      this.model.CashLedger.Client = int.Parse(usedAccountOptions[4]);
+      this.model.CashLedger.FindMode = (AccountIdentType)int.Parse(usedAccountOptions[5]);
       Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.GrossAccount = int.Parse(usedAccountOptions[6]);
       Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.NetAccount = int.Parse(usedAccountOptions[7]);
       Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.FeeAccount = int.Parse(usedAccountOptions[8]);
-      Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.CashLedgerName = usedAccountOptions[9];
-      Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.CashLedgerNumber = int.Parse(usedAccountOptions[10]);
+      this.model.CashLedger.Caption = usedAccountOptions[9];
+      this.model.CashLedger.Number = int.Parse(usedAccountOptions[10]);
       Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.Cost1 = usedAccountOptions[11];
       Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.Cost2 = usedAccountOptions[12];
       Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.BU = int.Parse(usedAccountOptions[13]);

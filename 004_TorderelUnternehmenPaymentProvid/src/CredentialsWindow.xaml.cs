@@ -308,17 +308,17 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
             if (result == MessageBoxResult.No)
                 return;
 
-            // Keeps CurrentUsedAccount inside the list. Deleting the current account resets it to
-            // 0; if it then equals the new count it points past the end and moves back by one.
-            // Example: with accounts A, B and C and C current at 2, deleting A leaves two
-            // accounts, so 2 becomes 1, which is still C.
+            // Keeps CurrentUsedAccount on the same account. Deleting the current account resets it
+            // to 0; deleting an account before it moves it back by one.
+            // Example: with accounts A, B and C and B current at 1, deleting A makes 1 become 0,
+            // which is still B.
             if (AccountsListView.SelectedIndex == Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.CurrentUsedAccount)
             {
                 Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.CurrentUsedAccount = 0;
             }
 
             Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts.RemoveAt(AccountsListView.SelectedIndex);
-            if (Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts.Count ==
+            if (AccountsListView.SelectedIndex <
                 Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.CurrentUsedAccount)
             {
                 Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.CurrentUsedAccount -= 1;

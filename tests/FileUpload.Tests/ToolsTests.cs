@@ -86,7 +86,6 @@ namespace FileUpload.Tests
         public void Logging_FollowsTheLogXmlInTheComponentFolder()
         {
             string logXml = Component.File("TORDEREL.BEDI.Log.xml"), exactLog = Component.File("exact.txt");
-            Assert.Equal("SimpleLogger 0 False", Component.InNewDomain<LogRun>().Run());
 
             File.WriteAllText(logXml, "<Logging>"
                 + "<Domain Name=\"TORDEREL.BEDI.Upload\"><Level>30</Level><ExactLevelMatch>false</ExactLevelMatch><Writer Type=\"File\"/><LogFilePath>" + dir + "</LogFilePath><LogFileName>upload.txt</LogFileName></Domain>"

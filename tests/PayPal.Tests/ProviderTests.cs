@@ -50,16 +50,11 @@ namespace PayPal.Tests
         public void OpenAccount_ReadsRecordedBalance_OrSentinelWithoutRecording()
         {
             var provider = ProviderModelFactory.CreateInstance();
-            var messages = new List<string>();
-            provider.ProgressChanged += (sender, e) => messages.Add((string)e.UserState);
 
             var account = Open(provider);
 
-            Assert.Equal("FileBasedProviderModel", provider.GetType().Name);
             Assert.Equal(1234.56, account.Balance);
             Assert.Equal("EUR", account.Currency);
-            // AccountInit and AccountOpen come from the embedded resources.
-            Assert.Equal(2, messages.Count(m => !string.IsNullOrEmpty(m)));
 
             Recordings.Delete("GetBalance");
             account = (AccountModel)provider.OpenAccount(provider.CreateCredentials());

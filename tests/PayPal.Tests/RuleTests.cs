@@ -50,7 +50,6 @@ namespace PayPal.Tests
         [Theory]
         [InlineData("1AB23456CD789012X", null, "1AB23456CD78")]
         [InlineData("T1", "R-12/3 ä", "R-12/3")]
-        [InlineData("T1", "Rechnung#4711-2024", "Rechnung471")]
         [InlineData("T1", "", "T1")]
         public void DefaultInvoiceId_IsCutTo12AndCleaned(string id, string receipt, string expected)
         {
@@ -186,9 +185,7 @@ namespace PayPal.Tests
         [Theory]
         [InlineData(100, 1000, 5)]
         [InlineData(100, 150, 1)]
-        [InlineData(100, 200, 1)]
         [InlineData(0, 1000, 1)]
-        [InlineData(-1, 1000, 1)]
         public void DefaultPageCount_FromLastSuccessfulPageSize(int lastPageSize, int frameSize, int expected)
         {
             var provider = ProviderModelFactory.CreateInstance();

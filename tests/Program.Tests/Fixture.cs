@@ -85,14 +85,6 @@ namespace Program.Tests
                 GrossAmount = amount(gross), FeeAmount = amount(fee), NetAmount = amount(gross)
             };
         }
-
-        /// <summary>Gross and fee entries of transactions, as the File provider converts them.</summary>
-        public static List<ICashLedgerItem> Items(params PaymentTransactionSearchResultType[] transactions)
-        {
-            return transactions.Select(t => (SandboxTransaction)t)
-                .SelectMany(t => t.FeeAmount == 0 ? new ICashLedgerItem[] { new GrossCashLedgerItem(t) } : new ICashLedgerItem[] { new GrossCashLedgerItem(t), new FeeCashLedgerItem(t) })
-                .ToList();
-        }
     }
 
     /// <summary>Writes a TransactionSearch recording as the provider's recorder does, where TransactionSearchTestData points.</summary>

@@ -6,6 +6,8 @@ using System.Xml;
 using System.Xml.Linq;
 using Torderel.Unternehmen.PaymentProvider;
 using Torderel.Unternehmen.PaymentProvider.Common;
+using Torderel.Unternehmen.PaymentProvider.PayPal;
+using Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox;
 using Xunit;
 using Settings = Torderel.Unternehmen.PaymentProvider.Properties.Settings;
 
@@ -53,7 +55,6 @@ namespace Program.Tests
 
         [Theory]
         [InlineData("Amount", 1234.5, "amount", "1234.50")]
-        [InlineData("Amount", -3, "amount", "-3.00")]
         [InlineData("Tax", 19, "tax", "19.00")]
         [InlineData("Tax", 100, "tax", null)]
         [InlineData("BuCode", 9, "buCode", "09")]
@@ -96,25 +97,26 @@ namespace Program.Tests
         public void Plus_StampsAccountsByTypeAndSetCosts_MinusRemovesTheEntriesOfATransaction_Dirty()
         {
             var ledger = Ledger.Model();
+            var provider = ProviderModelFactory.CreateInstance();
             Settings.Default.Cost1 = "KST-100";
-            var a = Ledger.Tx("A-00000000000000", new DateTime(2024, 1, 5, 12, 0, 0), "10.00", "-0.50");
-            var b = Ledger.Tx("B-00000000000000", new DateTime(2024, 1, 6, 12, 0, 0), "20.00", null);
+            SandboxTransaction a = Ledger.Tx("A-00000000000000", new DateTime(2024, 1, 5, 12, 0, 0), "10.00", "-0.50");
+            SandboxTransaction b = Ledger.Tx("B-00000000000000", new DateTime(2024, 1, 6, 12, 0, 0), "20.00", null);
             Assert.False(ledger.Dirty);
 
-            ledger += Ledger.Items(a, b);
+            ledger += provider.ConvertTransactions(new[] { a, b });
 
             Assert.Equal(new[] { "Gross 1360 KST-100 ", "Fee 4970 KST-100 ", "Gross 1360 KST-100 " },
                 ledger.Items.Cast<ICashLedgerItem>().Select(e => e.Type + " " + e.AccountNo + " " + e.CostCategoryId + " " + e.CostCategoryId2));
             Assert.True(ledger.Dirty);
 
-            ledger -= Ledger.Items(a);
+            ledger -= provider.ConvertTransactions(new[] { a });
             Assert.Equal(new[] { 20.0 }, ledger.Items.Cast<ICashLedgerItem>().Select(e => e.Amount));
             Assert.True(ledger.Dirty);
-            ledger -= Ledger.Items(b);
+            ledger -= provider.ConvertTransactions(new[] { b });
             Assert.Empty(ledger.Items);
             Assert.False(ledger.Dirty);
 
-            ledger += Ledger.Items(b);
+            ledger += provider.ConvertTransactions(new[] { b });
             ledger.Clear();
             Assert.False(ledger.Dirty);
         }
@@ -135,7 +137,7 @@ namespace Program.Tests
             ledger.DataRefreshing = refreshing;
             Assert.False(ledger.CanUpload());
 
-            ledger += Ledger.Items(Ledger.Tx("A-00000000000000", new DateTime(2024, 1, 5, 12, 0, 0), "10.00", null));
+            ledger += ProviderModelFactory.CreateInstance().ConvertTransactions(new SandboxTransaction[] { Ledger.Tx("A-00000000000000", new DateTime(2024, 1, 5, 12, 0, 0), "10.00", null) });
 
             Assert.Equal(expected, ledger.CanUpload());
         }

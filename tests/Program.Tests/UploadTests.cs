@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using Torderel.Unternehmen.PaymentProvider;
 using Torderel.Unternehmen.PaymentProvider.Common;
 using Torderel.Unternehmen.PaymentProvider.PayPal;
+using Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox;
 using Xunit;
 
 namespace Program.Tests
@@ -65,7 +66,7 @@ namespace Program.Tests
         {
             var server = StandIn.Server;
             var ledger = Ledger.Model(1001, 2);
-            ledger += Ledger.Items(Ledger.Tx("T9-0000000000000", new DateTime(2024, 3, 5, 12, 0, 0), "10000000000.00", null));
+            ledger += ProviderModelFactory.CreateInstance().ConvertTransactions(new SandboxTransaction[] { Ledger.Tx("T9-0000000000000", new DateTime(2024, 3, 5, 12, 0, 0), "10000000000.00", null) });
             var temp = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TORDEREL", "DATEN", "EZahlungstransfer");
             Func<string[]> folders = () => Directory.Exists(temp) ? Directory.GetDirectories(temp) : new string[0];
             var before = folders();

@@ -479,7 +479,7 @@ public abstract class CredentialBase : NotifyPropertyChangedBase, ICredentials
             {
                 if (value != null)
                 {
-                    if (!Credentials[index].Equals(value))
+                    if (!value.Equals(Credentials[index]))
                     {
                         Credentials[index] = value;
                         OnPropertyChanged(index);

@@ -139,9 +139,12 @@ namespace PayPal.Tests
             credentials["User"] = "a";
             credentials["User"] = "b";
             credentials["User"] = null;
+            credentials["Signature"] = null;
+            credentials["Signature"] = "s";
 
             Assert.Null(credentials["User"]);
-            Assert.Equal(new[] { "User", "User" }, changes);
+            Assert.Equal("s", credentials["Signature"]);
+            Assert.Equal(new[] { "User", "User", "Signature", "Signature" }, changes);
         }
 
         [Theory]

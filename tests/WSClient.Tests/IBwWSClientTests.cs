@@ -162,6 +162,10 @@ namespace WSClient.Tests
                 // The address now leads nowhere; the next client's Init still finds the redirection it was given
                 File.WriteAllLines(data, lines.Concat(new[] { "umleitung;/ibwWS2/services/Alt;http://127.0.0.1:1/nirgends" }));
                 Assert.Equal(service.Url, client.Redirection(alt));
+
+                // Each check frees its connection: further addresses on the same host are still answered
+                foreach (string url in new[] { service.Url + "?1", service.Url + "?2" })
+                    Assert.Equal(url, client.Redirection(url));
             }
             finally
             {

@@ -61,6 +61,10 @@ namespace TORDEREL.BEDI
 						redirectedUrl = response.Headers["Location"];
 						retval = true;
 					}
+					if (response != null)
+					{
+						response.Close();
+					}
 
 					uriRedirections[url] = redirectedUrl;
 				}

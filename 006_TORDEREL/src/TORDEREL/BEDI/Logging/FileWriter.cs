@@ -62,9 +62,10 @@ namespace TORDEREL.BEDI.Logging
 		{
 			lock (_lockFWObject)	// only one writer at a time
 			{
-				StreamWriter Logwriter = File.AppendText(m_sFile);
-				Logwriter.WriteLine(sMsg);
-				Logwriter.Close();
+				using (StreamWriter Logwriter = File.AppendText(m_sFile))
+				{
+					Logwriter.WriteLine(sMsg);
+				}
 				Trace.Write(sMsg + "\n");
 			}
 		}

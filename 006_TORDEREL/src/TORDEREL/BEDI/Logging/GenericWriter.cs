@@ -171,7 +171,8 @@ namespace TORDEREL.BEDI.Logging
 		#endregion // for leagcy support
 
 		#region Public Properties
-		private int m_iLevel;
+		// LogThis writes every level, so all levels up to Debug are active
+		private int m_iLevel = (int) LevTypes.Debug;
 
 		/// <summary>
 		/// Current Logging-Level

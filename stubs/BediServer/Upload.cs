@@ -5,7 +5,8 @@
 // GUID.txt) and answers "BEDI;error;documents;processed;guid;info..." computed from what it got:
 // documents = entries in the zip, processed = those it could read, <br> for line breaks in the
 // info texts. Only a request with AUSWERTUNG=FU in its query gets that line; any other gets the same
-// result as an HTML page. Every answer sets a session cookie. Texts use the charset of the form.
+// result as an HTML page. Every answer sets a session cookie (upload.log notes the cookies a post
+// sends). Texts use the charset of the form.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,8 +41,8 @@ namespace BediServer
             byte[] file;
             Encoding encoding = ReadForm(request, fields, out fileName, out file);
             lock (logLock)
-                File.AppendAllText(Path.Combine(server.Folder, "upload.log"), string.Format("{0:s} BERATER={1} MANDANT={2} ibw_auftrag_guid={3} file={4} bytes={5}\n",
-                    DateTime.Now, Field(fields, "BERATER"), Field(fields, "MANDANT"), Field(fields, "ibw_auftrag_guid"), fileName, file == null ? 0 : file.Length));
+                File.AppendAllText(Path.Combine(server.Folder, "upload.log"), string.Format("{0:s} BERATER={1} MANDANT={2} ibw_auftrag_guid={3} file={4} bytes={5} cookie={6}\n",
+                    DateTime.Now, Field(fields, "BERATER"), Field(fields, "MANDANT"), Field(fields, "ibw_auftrag_guid"), fileName, file == null ? 0 : file.Length, request.Headers["Cookie"]));
 
             string[] reply = Answer(server, fields, fileName, file);
             string body;

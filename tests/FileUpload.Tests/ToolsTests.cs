@@ -24,6 +24,7 @@ namespace FileUpload.Tests
             exact.Log(LevTypes.Error, "x-error");
             exact.Log(LevTypes.Warning, "x-warn");
             LogManager.GetLogger("Unknown").Log(LevTypes.Error, "u-error");
+            LogManager.GetLogger("Trace").Log(LevTypes.Error, "t-error");
             return LogManager.GetLogger("Off").GetType().Name + " " + upload.Level + " " + upload.Enabled;
         }
     }
@@ -45,7 +46,10 @@ namespace FileUpload.Tests
             BEDITools.SaveToHardDisk(path, "Inhalt");
             Assert.Equal("Inhalt" + Environment.NewLine, Encoding.UTF8.GetString(BEDITools.LoadFileFromHardDisk(path)));
 
-            // An existing file is overwritten after the warning box (its only button is OK).
+            // An existing file is kept when the warning box is answered No (its cancel button), and overwritten on Yes.
+            using (new Dialogs(f => (f.CancelButton ?? f.AcceptButton).PerformClick()))
+                BEDITools.SaveToHardDisk(path, new byte[] { 1, 2, 3 });
+            Assert.Equal("Inhalt" + Environment.NewLine, File.ReadAllText(path));
             using (Dialogs dialogs = new Dialogs())
             {
                 BEDITools.SaveToHardDisk(path, new byte[] { 1, 2, 3 });
@@ -90,6 +94,7 @@ namespace FileUpload.Tests
             File.WriteAllText(logXml, "<Logging>"
                 + "<Domain Name=\"TORDEREL.BEDI.Upload\"><Level>30</Level><ExactLevelMatch>false</ExactLevelMatch><Writer Type=\"File\"/><LogFilePath>" + dir + "</LogFilePath><LogFileName>upload.txt</LogFileName></Domain>"
                 + "<Domain Name=\"Exact\"><Level>20</Level><ExactLevelMatch>true</ExactLevelMatch><Writer Type=\"file\"/><LogFilePath>@LogPath@</LogFilePath><LogFileName>exact.txt</LogFileName></Domain>"
+                + "<Domain Name=\"Trace\"><Level>10</Level><Writer Type=\"DebugTrace\"/></Domain>"
                 + "<Domain Name=\"Off\"><Level>0</Level></Domain></Logging>");
             try
             {

@@ -25,6 +25,17 @@ namespace FileUpload.Tests
         }
     }
 
+    /// <summary>Downloads through the shared HttpTransfer in its own AppDomain, each after its redirect probe.</summary>
+    public class DownloadRun : MarshalByRefObject
+    {
+        public string[] Download(params string[] urls)
+        {
+            HttpTransfer transfer = HttpTransfer.getInstance();
+            // An error as its text: BEDIHttpException does not cross AppDomains.
+            return urls.Select(url => { try { return Encoding.UTF8.GetString(transfer.GetFileViaHttp(url)); } catch (Exception e) { return e.Message; } }).ToArray();
+        }
+    }
+
     /// <summary>U1: FileUploadStarter.DoRDSZipFileToBEDI against the BEDI stand-in.</summary>
     public class UploadTests : IClassFixture<StandIn>, IDisposable
     {
@@ -86,6 +97,20 @@ namespace FileUpload.Tests
                 "ibw_upload_zip1=1", "EXTENSION=zip", "Kategoriename=Kategorie", "Ordnername=Ordner", "Registername=Register", "file=Belege.zip" })
                 Assert.Contains(field, fields);
             Assert.Contains("ibw_auftrag_guid=" + Path.GetFileNameWithoutExtension(kept), fields);
+            // The post sends the session cookie the redirect probe received.
+            Assert.Contains("cookie=JSESSIONID=", File.ReadAllLines(Path.Combine(standIn.Server.Folder, "upload.log")).Single(l => l.Contains("BERATER=" + berater + " ")));
+        }
+
+        [Fact]
+        public void Downloads_ReleaseTheirConnections_AndAPlainHttpRedirectIsLeftToTheRequest()
+        {
+            // The stand-in's data file (its folder's copy) redirects a service address to the plain http upload address.
+            File.WriteAllText(Path.Combine(standIn.Server.Folder, "IbwWSService.txt"), "umleitung;/ibwWS2/services/Alt;" + standIn.UploadUrl + "\n");
+            File.WriteAllText(Component.File("RDSUpload.ini"), "[BEDI]\r\nURL=" + standIn.UploadUrl + "\r\n");
+
+            string[] pages = Component.InNewDomain<DownloadRun>().Download(standIn.UploadUrl, standIn.UploadUrl, standIn.UploadUrl, standIn.Server.BaseUrl + "ibwWS2/services/Alt");
+
+            Assert.All(pages, page => Assert.Contains("<h1>BEDI-Upload</h1>", page));
         }
 
         [Fact]

@@ -335,7 +335,7 @@ namespace TORDEREL.BEDI
         System.Net.WebProxy wp = (System.Net.WebProxy)System.Net.GlobalProxySelection.Select;
         string strConfigDomain = wp.Address.ToString();
         int iIndex = strConfigDomain.LastIndexOf(":");
-        if (iIndex > 0)
+        if (iIndex > strConfigDomain.IndexOf("//") + 1)
         {
           int iEndIndex = strConfigDomain.Length;
           if (strConfigDomain.EndsWith("/"))
@@ -350,8 +350,8 @@ namespace TORDEREL.BEDI
         }
         else
         {
-          // Without a colon after position 0, the whole address text becomes the domain and the
-          // port is left unchanged.
+          // Without a colon after the "//" (no explicit port), the whole address text becomes the
+          // domain and the port is left unchanged.
           if (domain.Length == 0)
             domain = strConfigDomain;
         }
@@ -437,6 +437,7 @@ namespace TORDEREL.BEDI
         RegistryKey reg_CU = Registry.CurrentUser.CreateSubKey("SOFTWARE\\BEDI_NV");
         // CreateSubKey opens the key or creates it, so the first write needs no setup.
         reg_CU.SetValue(Key, KeyValue);
+        reg_CU.Close();
       }
       catch(Exception ex)
       {
@@ -465,6 +466,7 @@ namespace TORDEREL.BEDI
           // A missing value gives null, and a non-string value throws InvalidCastException, which
           // is logged. Both end as an empty string, as does a missing key.
           sReturn = (string) reg_CU.GetValue(Key);
+          reg_CU.Close();
         }
         if(null == sReturn)
         {

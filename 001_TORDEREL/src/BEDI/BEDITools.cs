@@ -171,9 +171,11 @@ namespace TORDEREL.BEDI
         }
         // CreateText overwrites any existing file and writes UTF-8; WriteLine adds a line break
         // after the data.
-        sw = File.CreateText(path);
-        sw.WriteLine(data);
-        sw.Close();
+        using (sw = File.CreateText(path))
+        {
+          sw.WriteLine(data);
+          sw.Close();
+        }
       }
       catch(Exception e)
       {
@@ -235,7 +237,9 @@ namespace TORDEREL.BEDI
       {
         if((File.GetAttributes(filename) & FileAttributes.ReadOnly) != FileAttributes.ReadOnly)
         {
-          DialogResult result = ShowWarningBox("Datei " + filename + " existiert bereits.\n\rÜberschreiben?","Warnung");
+          ProgressManager.HideDialog();
+          DialogResult result = MessageBox.Show("Datei " + filename + " existiert bereits.\n\rÜberschreiben?","Warnung", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+          ProgressManager.ShowDialog();
           // The write is skipped only when the box returns Cancel or No.
           if ((result==DialogResult.Cancel)||(result==DialogResult.No))
           {
@@ -319,12 +323,14 @@ namespace TORDEREL.BEDI
       {
         // The buffer is sized to the file length at open time, so an empty file gives an empty
         // array.
-        FileStream filestream= new FileStream(sourceName, FileMode.Open, FileAccess.Read);
-        long numBytes = filestream.Length;
+        using (FileStream filestream= new FileStream(sourceName, FileMode.Open, FileAccess.Read))
+        {
+          long numBytes = filestream.Length;
 
-        data = new byte[numBytes];
-        filestream.Read(data, 0, data.Length);
-        filestream.Close();
+          data = new byte[numBytes];
+          filestream.Read(data, 0, data.Length);
+          filestream.Close();
+        }
       }
       catch(Exception e)
       {

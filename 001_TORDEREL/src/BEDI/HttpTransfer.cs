@@ -500,6 +500,7 @@ namespace TORDEREL.BEDI
                     sr.BaseStream.CopyTo(ms);
                     data = ms.ToArray();
                 }
+                webResponse.Close();
             }
             catch (Exception e)
             {
@@ -586,6 +587,7 @@ namespace TORDEREL.BEDI
                     string ss1 = ex.Message;
                     System.Exception ex2 = ex.InnerException;
                     string ss3 = ex.StackTrace;
+                    throw;
                 }
                 // Cookies set by the post are merged so that later requests send them.
                 System.Net.CookieCollection cookies = webResponse.Cookies;
@@ -602,6 +604,7 @@ namespace TORDEREL.BEDI
                 {
                     string grund = webResponse.StatusDescription;
                     string strerror = "HTTP-Status: " + httpStatus + "\n\rGrund:" + grund;
+                    webResponse.Close();
                     throw new BEDIHttpException(strerror);
                 }
                 byte[] buffer = new byte[4096];
@@ -686,8 +689,8 @@ namespace TORDEREL.BEDI
         private Uri GetRedirectUri(Uri myUri)
         {
             // Sends one request with automatic redirects off so that a 3xx answer can be
-            // inspected. It returns the Location for an https redirect, null for a redirect to any
-            // other scheme, and the probed address itself when there is no redirect. The shared
+            // inspected. It returns the Location for an https redirect, and the probed address
+            // itself for a redirect to any other scheme or when there is no redirect. The shared
             // redirect flag and connected flag are updated as side effects.
             Uri redirectUri = myUri;
 
@@ -707,7 +710,7 @@ namespace TORDEREL.BEDI
 	            if (proxy != null)
 	                webRequest.Proxy = proxy;
 	            if (cookieCon == null)
-	                cookieCon = new System.Net.CookieContainer();
+	                webRequest.CookieContainer = cookieCon = new System.Net.CookieContainer();
 
 	            if (cookieCollection != null)
 	                cookieCon.Add(redirectUri, cookieCollection);
@@ -725,6 +728,8 @@ namespace TORDEREL.BEDI
 		        }
 		        catch (WebException ex)
 		        {
+		            if (ex.Response != null)
+		                ex.Response.Close();
 		            // GetResponse reports HTTP error statuses such as 407 as ProtocolError, so
 		            // proxy authentication is detected here by the status code in the message
 		            // text. Any other protocol or proxy-name error becomes a BEDIHttpException.
@@ -831,7 +836,7 @@ namespace TORDEREL.BEDI
                 }
                 else
                 {
-                    redirectUri = null;
+                    redirectUri = myUri;
                     logger.Log(LevTypes.Information, "Not Redirected!");
                     _RedirectionDone = false;
                 }
@@ -843,6 +848,7 @@ namespace TORDEREL.BEDI
 
             #endregion
 
+            webResponse.Close();
             return redirectUri;
         }
 

@@ -54,6 +54,9 @@ namespace TORDEREL.DMS.Exchange.Base.Logging
 			} 
 			catch ( Exception ) 
 			{
+				// Ohne ermittelten Dateinamen die Voreinstellung (UserTemp, TORDEREL.BEDI.txt)
+				if ( this.m_sFile == null )
+					this.m_sFile = Path.Combine( Path.GetTempPath(), "TORDEREL.BEDI.txt" );
 			}
 		}
 

@@ -3,7 +3,8 @@
  * looks for the file in the component's log path, then its config path, then its program path, and
  * caches the parsed document. GetLogger picks the Domain element by name, falling back to the
  * default domain, and reads Level and Writer from it. It returns a cached FileWriter per domain,
- * or a SimpleLogger when there is no file, no domain, a level of 0, or any error.
+ * or a SimpleLogger when there is no file, no domain, a level of 0, a DebugTrace or EventLog
+ * writer, or any error.
  */
 using System;
 namespace TORDEREL.DMS.Exchange.Base.Logging
@@ -148,7 +149,7 @@ namespace TORDEREL.DMS.Exchange.Base.Logging
                 switch ((Writers)System.Enum.Parse(typeof(Writers), writerType, true))
                 {
                     case Writers.DebugTrace:
-                        break;
+                        return new SimpleLogger();
                     case Writers.File:
                         // File writers are cached by the requested domain name, so repeated calls
                         // for one domain share one FileWriter.
@@ -163,7 +164,7 @@ namespace TORDEREL.DMS.Exchange.Base.Logging
                         }
                         break;
                     case Writers.EventLog:
-                        break;
+                        return new SimpleLogger();
                     default:
                         throw new System.Xml.XmlException("unknown Writer " + writerType);
                 }

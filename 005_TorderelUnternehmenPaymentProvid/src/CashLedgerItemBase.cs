@@ -216,7 +216,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
             set
             {
                 this.invoiceId = value;
-                NotifyPropertyChangedEvent("BookingInvoiceIdText");
+                NotifyPropertyChangedEvent("InvoiceId");
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Torderel.Unternehmen.PaymentProvider.Common;
 using Torderel.Unternehmen.PaymentProvider.PayPal;
@@ -122,6 +123,50 @@ namespace PayPal.Tests
             }
         }
 
+        /// <summary>Timestamps recorded in local time (Berlin) meet the 11002 boundary, which is in UTC.</summary>
+        [Fact]
+        public void RefreshAsync_LocalTimestamps_KeepsBoundaryTransactionOnce()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var boundary = new DateTime(2024, 1, 25, 13, 0, 0, DateTimeKind.Local);
+                Recordings.Write("TransactionSearch",
+                    Recordings.Page(Recordings.Error("11002"),
+                        Recordings.Transaction("T3", new DateTime(2024, 2, 3, 17, 0, 0, DateTimeKind.Local), "20.00", null),
+                        Recordings.Transaction("T2", boundary, "30.00", null)),
+                    Recordings.Page(null,
+                        Recordings.Transaction("T2", boundary, "30.00", null),
+                        Recordings.Transaction("T1", new DateTime(2024, 1, 5, 11, 0, 0, DateTimeKind.Local), "10.00", null)));
+                var account = Open(ProviderModelFactory.CreateInstance());
+
+                Recordings.RefreshAndWait(account, From, To, 1);
+
+                Assert.Equal(new[] { "T3", "T2", "T1" }, account.Transactions.Cast<TransactionBase>().Select(t => t.TransactionId));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        /// <summary>A recorder that writes its file after each page keeps one document with all pages.</summary>
+        [Fact]
+        public void RefreshAsync_RecordingWrittenAfterEachPage_ReplaysAllPages()
+        {
+            Recordings.Write("TransactionSearch", true,
+                Recordings.Page(null, Recordings.Transaction("T2", new DateTime(2024, 1, 6, 10, 0, 0, DateTimeKind.Utc), "12.00", null)),
+                Recordings.Page(null, Recordings.Transaction("T1", new DateTime(2024, 1, 5, 10, 0, 0, DateTimeKind.Utc), "10.00", null)));
+            var account = Open(ProviderModelFactory.CreateInstance());
+
+            Recordings.RefreshAndWait(account, From, To, 1);
+
+            Assert.Equal(new[] { "T2", "T1" }, account.Transactions.Cast<TransactionBase>().Select(t => t.TransactionId));
+        }
+
         [Fact]
         public void RefreshAsync_WithLoadDetails_FillsInvoiceInformation_10004LeavesNone()
         {
@@ -131,18 +176,30 @@ namespace PayPal.Tests
             var details = new PaymentTransactionType
             {
                 PayerInfo = new PayerInfoType { Address = new AddressType { Name = "Muster GmbH", Street1 = "Hauptstr. 1", PostalCode = "1010", CityName = "Wien", CountryName = "Austria" } },
-                PaymentItemInfo = new PaymentItemInfoType { InvoiceID = "RE-2024/0001-XYZ" }
+                PaymentItemInfo = new PaymentItemInfoType { InvoiceID = "RE-2024/0001-XYZ" },
+                PaymentInfo = new PaymentInfoType { TaxAmount = Recordings.Eur("1.90") }
             };
             Recordings.Write("GetTransactionDetails", Recordings.Details("T1", details), Recordings.Details("T2", null, Recordings.Error("10004")));
             var account = Open(ProviderModelFactory.CreateInstance());
 
-            using (new SettingScope("PayPalLoadDetails", true))
+            // The German UI's culture, also on the worker that loads the details.
+            var culture = CultureInfo.DefaultThreadCurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
             {
-                Recordings.RefreshAndWait(account, From, To, 2);
+                using (new SettingScope("PayPalLoadDetails", true))
+                {
+                    Recordings.RefreshAndWait(account, From, To, 2);
+                }
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = culture;
             }
 
             var transactions = account.Transactions.Cast<TransactionBase>().ToList();
             Assert.Equal("RE-2024/0001-XYZ", transactions[0].InvoiceInformation.ReceiptID);
+            Assert.Equal(1.9, transactions[0].InvoiceInformation.GetType().GetProperty("TaxAmount").GetValue(transactions[0].InvoiceInformation));
             Assert.Null(transactions[1].InvoiceInformation);
             Assert.False(account.Busy);
             var gross = account.ConvertTransactions().First();

@@ -27,6 +27,12 @@ namespace PayPal.Tests
 
         public static void Write<TRequest, TResponse>(string type, params Tuple<TRequest, TResponse>[] pairs)
         {
+            Write(type, false, pairs);
+        }
+
+        /// <summary>With writeEach the recorder writes its file after every pair, as one kept over several calls does.</summary>
+        public static void Write<TRequest, TResponse>(string type, bool writeEach, params Tuple<TRequest, TResponse>[] pairs)
+        {
             var recorderType = typeof(ProviderModelFactory).Assembly
                 .GetType("Torderel.Unternehmen.PaymentProvider.PayPal.Diagnostics.RequestResponseRecorder`2")
                 .MakeGenericType(typeof(TRequest), typeof(TResponse));
@@ -39,6 +45,10 @@ namespace PayPal.Tests
             foreach (var pair in pairs)
             {
                 recorderType.GetMethod("Record", flags).Invoke(recorder, new object[] { pair.Item1, pair.Item2 });
+                if (writeEach)
+                {
+                    recorderType.GetMethod("WriteFile", flags).Invoke(recorder, null);
+                }
             }
             recorderType.GetMethod("WriteFile", flags).Invoke(recorder, null);
 

@@ -57,6 +57,18 @@ namespace PayPal.Tests
             Assert.Equal(expected, new GrossCashLedgerItem(Transaction(id, invoice: invoice)).InvoiceId);
         }
 
+        [Fact]
+        public void InvoiceId_Set_IsAnnouncedUnderItsName()
+        {
+            var item = new GrossCashLedgerItem(Transaction());
+            var changes = new List<string>();
+            item.PropertyChanged += (sender, e) => changes.Add(e.PropertyName);
+
+            item.InvoiceId = "RE-1";
+
+            Assert.Equal(new[] { "InvoiceId" }, changes);
+        }
+
         [Theory]
         [InlineData("Ωmega@shop.example", "Payment", "?mega@shop.example", "Gebühren ?mega")]
         [InlineData("", "Refund", "Refund", "Gebühren Refund")]

@@ -122,9 +122,9 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Diagnostics
                 return;
             }
 
-            // The writer opens in append mode and the list is never cleared, so a second WriteFile
-            // adds another complete XML document, holding all pairs so far, to the same file.
-            using (var writer = new StreamWriter(filename, true, System.Text.Encoding.UTF8))
+            // The list is never cleared, so each WriteFile replaces the file with one XML document
+            // holding all pairs so far.
+            using (var writer = new StreamWriter(filename, false, System.Text.Encoding.UTF8))
             {
                 var serializer = new XmlSerializer(typeof(List<RequestResponsePair<TRequest, TResponse>>));
                 serializer.Serialize(writer, this.requestResponsePairs);

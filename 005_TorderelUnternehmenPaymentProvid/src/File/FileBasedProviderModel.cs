@@ -151,7 +151,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
 
           // Only transactions strictly later than the boundary are added, so those at exactly the
           // earliest timestamp are left out of this page.
-          var collection = response.PaymentTransactions.Where(__ => __.Timestamp > currentEndDate).ToList();
+          var collection = response.PaymentTransactions.Where(__ => __.Timestamp.ToUniversalTime() > currentEndDate).ToList();
           collection.ForEach(__ => e.Result.Add((SandboxTransaction)__));
         }
         else
@@ -322,9 +322,9 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
         if (paymentInfo.TaxAmount != null)
         {
           double ta = 0.0;
-          // Parsed with the current culture. If parsing fails, TaxAmount keeps its default, but
-          // the currency is still set.
-          if (double.TryParse(paymentInfo.TaxAmount.Value, out ta))
+          // Parsed with the invariant culture, like the balance. If parsing fails, TaxAmount keeps
+          // its default, but the currency is still set.
+          if (double.TryParse(paymentInfo.TaxAmount.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out ta))
           {
             result.TaxAmount = ta;
           }

@@ -64,7 +64,8 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                         UseDefaultWebProxy = true
                     };
                     // The transport starts without HTTP client authentication; CreateClient
-                    // switches it to Certificate for accounts that have no signature.
+                    // switches it to Certificate for accounts that have no signature and back to
+                    // None for accounts with one.
                     payPalBinding.Security.Transport = new HttpTransportSecurity
                                                        {
                                                            ClientCredentialType = HttpClientCredentialType.None,
@@ -136,14 +137,15 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
         private PayPalAPIInterfaceClient CreateClient(LiveCredentialModel liveCredentials)
         {
             PayPalAPIInterfaceClient client;
+            // Both branches set the client authentication of the cached shared binding, so a
+            // certificate account used before does not leave Certificate set for signature clients.
             if (!string.IsNullOrEmpty(liveCredentials.Signature))
             {
+                this.PayPalBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
                 client = new PayPalAPIInterfaceClient(this.PayPalBinding, this.PayPalSingnaturEndpointAddress);
             }
             else
             {
-                // This writes to the cached shared binding, so Certificate stays set for every
-                // client this instance creates afterwards, including signature clients.
                 this.PayPalBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.Certificate;
 
                 client = new PayPalAPIInterfaceClient(this.PayPalBinding, this.PayPalCertificateEndpointAddress);
@@ -244,8 +246,9 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
             {
                 var request = this.CreateTransactionSearchRequest(liveCredentials, from, currentEndDate);
                 bool muchData;
-                // Any exception from the call is treated as a reason to reconnect and retry the
-                // same request, until it succeeds or cancellation is requested.
+                // A timeout of the call is treated as a reason to reconnect and retry the same
+                // request, until it succeeds or cancellation is requested; any other exception
+                // is thrown.
                 do
                 {
                     muchData = false;
@@ -254,14 +257,19 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                         result = callbackClient.TransactionSearch(request);
                         recorder.Record(request, result);
                     }
-                    catch (Exception)
+                    catch (TimeoutException)
                     {
                         muchData = true;
                         this.ProgressChangedEvent(Resources.ServerReconnect);
                     }
                 } while (muchData && !backgroundWoker.CancellationPending);
 
-                // Reads the response of the last successful attempt in the retry loop.
+                // Cancelled while retrying: there is no new response to read.
+                if (muchData)
+                {
+                    break;
+                }
+
                 var searchResult = result.TransactionSearchResponse1;
                 if (searchResult.Errors == null)
                 {
@@ -289,7 +297,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                         // Only transactions strictly after the new end are kept. Those at the
                         // boundary timestamp fall inside the next search, which includes its end
                         // date.
-                        var payment = searchResult.PaymentTransactions.Where(transaction => transaction.Timestamp > currentEndDate);
+                        var payment = searchResult.PaymentTransactions.Where(transaction => transaction.Timestamp.ToUniversalTime() > currentEndDate);
                         payment.ToList().ForEach(__ => e.Result.Add((LiveTransaction)__));
                     }
                     else
@@ -440,7 +448,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                 {
                     return false;
                 }
-                throw ex.InnerException;
+                throw ex.InnerException ?? ex;
             }
             catch (TimeoutException)
             {

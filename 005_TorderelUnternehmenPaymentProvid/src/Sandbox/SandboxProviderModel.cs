@@ -172,12 +172,13 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
             // Erzeuge Instanz zum Aufruf des Servers mit den zugehörigen Verbindungsparametern
             if (!string.IsNullOrEmpty(sandboxCredentials.Signature))
             {
+                // The cached binding may still be set to Certificate by an earlier certificate
+                // account, so the signature client resets it.
+                PayPalBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
                 client = new PayPalAPIInterfaceClient(PayPalBinding, PayPalSingnaturEndpointAddress);
             }
             else
             {
-                // The change is made on the cached binding, so the certificate credential type
-                // stays set for any client this instance creates later.
                 PayPalBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.Certificate;
                 client = new PayPalAPIInterfaceClient(PayPalBinding, PayPalCertificateEndpointAddress);
                 client.ClientCredentials.ClientCertificate.Certificate = sandboxCredentials.Certificate;
@@ -278,9 +279,9 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                 // HACK: Wenn PayPal-Server nicht schnell genug antwortet, versuchen wir es automatisch solange, bis
                 // wir es hinkriegen. Kommt leider häufiger bei der Gegenseite vor.
                 bool success;
-                // The flag named success is set to true when the call throws, so the same request
-                // is sent again until a call returns or cancellation is pending; a returned reply
-                // ends the loop with the flag false.
+                // The flag named success is set to true when the call times out, so the same
+                // request is sent again until a call returns or cancellation is pending; a returned
+                // reply ends the loop with the flag false. Any other exception is thrown.
                 do
                 {
                     success = false;
@@ -292,13 +293,19 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                         // out only once, after the outer loop.
                         recorder.Record(request, response);
                     }
-                    catch (Exception)
+                    catch (TimeoutException)
                     {
                         success = true;
                         base.ProgressChangedEvent(Resources.ServerReconnect);
                     }
                 }
                 while (success && !backgroundWoker.CancellationPending);
+
+                // Abbruch während der Wiederholung: es gibt keine neue Antwort
+                if (success)
+                {
+                    break;
+                }
 
                 searchResponse = response.TransactionSearchResponse1;
             
@@ -329,7 +336,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                     // Only transactions strictly newer than the new end date are kept. Those at
                     // exactly that timestamp are left to the next search, which ends at that
                     // timestamp.
-                    var results = searchResponse.PaymentTransactions.Where(y => y.Timestamp > currentEndDate).ToList();
+                    var results = searchResponse.PaymentTransactions.Where(y => y.Timestamp.ToUniversalTime() > currentEndDate).ToList();
                     results.ForEach(x => e.Result.Add((SandboxTransaction)x));
             }
             else
@@ -483,7 +490,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
             // reply, a CommunicationException wrapping a QuotaExceededException because the reply
             // exceeds the binding's MaxReceivedMessageSize, and a TimeoutException. Any other
             // reply error is thrown, and so is the inner exception of any other communication
-            // failure. Transactions are added only from a reply without errors, so a false result
+            // failure, or the failure itself when it has none. Transactions are added only from a reply without errors, so a false result
             // never leaves part of that page in destination.
             try
             {
@@ -525,7 +532,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                 }
 
                 // Wir haben einen anderen Fehler erhalten
-                throw ce.InnerException;
+                throw ce.InnerException ?? ce;
             }
             catch (TimeoutException)
             {

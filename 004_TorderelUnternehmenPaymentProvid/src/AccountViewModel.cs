@@ -368,11 +368,11 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
                                 }
                             case TimeRangeType.lastWeek:
                                 {
-                                    // Walks back to the most recent Sunday (DayOfWeek 0), ends at
-                                    // its 23:59:59 and starts six days earlier on that week's
-                                    // Monday. On a Sunday the loop does not move, so the week
-                                    // ending today is used.
-                                    toDate = DateTime.Today;
+                                    // Walks back from yesterday to the most recent Sunday
+                                    // (DayOfWeek 0), ends at its 23:59:59 and starts six days
+                                    // earlier on that week's Monday. On a Sunday that is the Sunday
+                                    // before, so the week ending today is never used.
+                                    toDate = DateTime.Today.AddDays(-1);
                                     while ((int)toDate.DayOfWeek > 0)
                                     {
                                         toDate = toDate.AddDays(-1);
@@ -386,7 +386,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
                             case TimeRangeType.thisMonth:
                                 {
                                     fromDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
-                                    toDate = DateTime.Now.AddDays(1).AddSeconds(-1);
+                                    toDate = DateTime.Today.AddDays(1).AddSeconds(-1);
                                     break;
                                 }
                             case TimeRangeType.lastMonth:

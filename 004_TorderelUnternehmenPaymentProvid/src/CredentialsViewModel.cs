@@ -3,8 +3,9 @@
  * keeps the view in step with it. The constructor casts the given credentials to
  * CredentialModelBase, so any other implementation fails with an InvalidCastException. It then
  * subscribes to the model's PropertyChanged and forwards each change under the same name, except
- * that a CredentialType change is forwarded as SignaturVisibility. After every model change
- * Appropriate is recomputed from the model.
+ * that a CredentialType change is forwarded as the four properties that depend on the type and a
+ * Certificate change as CertificateName. After every model change Appropriate is recomputed from
+ * the model.
  */
 using System.Windows;
 using Torderel.Unternehmen.PaymentProvider.Common;
@@ -26,6 +27,12 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
                     {
                         case "CredentialType":
                             NotifyPropertyChangedEvent("SignaturVisibility");
+                            NotifyPropertyChangedEvent("SignaturUsibility");
+                            NotifyPropertyChangedEvent("CertificateVisibility");
+                            NotifyPropertyChangedEvent("CertificateName");
+                            break;
+                        case "Certificate":
+                            NotifyPropertyChangedEvent("CertificateName");
                             break;
                         default:
                              NotifyPropertyChangedEvent(e.PropertyName);

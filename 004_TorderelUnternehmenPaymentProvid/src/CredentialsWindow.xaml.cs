@@ -60,7 +60,8 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
 
         /// <summary>
         /// Replaces the placeholder label, the first item from markup, with one entry per saved
-        /// account in settings order, then selects the first.
+        /// account in settings order, then selects the first. Without saved accounts the placeholder
+        /// stays and the list is disabled, so OK adds the first account.
         /// </summary>
         private void FillListView()
         {
@@ -70,6 +71,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
                 var defaultAccount = new string[20];
                 const bool isFirstAccount = true;
                 SetStandardParameterForNewCreatedPayPalAccount(defaultAccount, isFirstAccount);
+                return;
             }
             AccountsListView.Items.Remove(AccountsListView.Items[0]);
             foreach (var strings in _accounts)
@@ -133,7 +135,9 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
                     string password = Encoding.UTF8.GetString(passwordBytes);
                     model.Password = password;
                 }
-                catch (CryptographicException ex)
+                // Also reached without a selection, or for an account stored with 19 entries, with no
+                // password or one that is not Base64; entry 19 then stays null or as stored.
+                catch (Exception ex) when (ex is CryptographicException || ex is ArgumentException || ex is IndexOutOfRangeException || ex is FormatException)
                 {
                     Console.WriteLine("Es ist ein Fehler aufgetreten. Die Daten konnten nicht verschlüsselt werden.");
                     Console.WriteLine(ex.ToString());
@@ -326,8 +330,9 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
 
             Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Save();
 
-            // The list item is removed after the settings entry so both lists shift the same way.
-            AccountsListView.Items.Remove(AccountsListView.SelectedItem);
+            // The list item at the same position is removed after the settings entry, so both lists
+            // shift the same way even when two accounts share a name.
+            AccountsListView.Items.RemoveAt(AccountsListView.SelectedIndex);
 
             if (!AccountsListView.IsEnabled)
                 return;

@@ -12,6 +12,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
     public partial class PasswordControl : UserControl
     {
         private CredentialsViewModel ViewModel { get; set;}
+        private System.ComponentModel.PropertyChangedEventHandler viewModelChanged;
         /// <summary>
         /// Set on every PasswordChanged event and never reset.
         /// </summary>
@@ -36,6 +37,10 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
 
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            // The handler of the previous view model is removed, so handlers do not stack.
+            if (e.OldValue is CredentialsViewModel)
+                ((CredentialsViewModel)e.OldValue).PropertyChanged -= viewModelChanged;
+
             if (this.DataContext == null)
             {
                 return;
@@ -50,10 +55,10 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
 
             pswBox.Password = ViewModel.Password;
 
-            // A handler is attached for each view model set as data context. It matches the
+            // A handler is attached to the view model set as data context. It matches the
             // property name ignoring case, then copies the password into the box only if the two
             // differ ordinally.
-            ViewModel.PropertyChanged += (propertyChangedSender, propertyChangedEventargs) =>
+            ViewModel.PropertyChanged += viewModelChanged = (propertyChangedSender, propertyChangedEventargs) =>
             {
                 if (
                     propertyChangedEventargs.PropertyName.Equals("Password", StringComparison.InvariantCultureIgnoreCase) && 

@@ -10,6 +10,7 @@ using Torderel.Unternehmen.PaymentProvider.Common;
 using Torderel.Unternehmen.PaymentProvider.PayPal;
 using Torderel.Unternehmen.PaymentProvider.PayPal.Properties;
 using Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox;
+using Torderel.Unternehmen.PaymentProvider.PayPal.Wpf;
 using Xunit;
 
 namespace PayPal.Tests
@@ -174,6 +175,21 @@ namespace PayPal.Tests
                 Assert.Equal(expected ? user : "", Settings.Default.PayPalName);
                 Assert.Equal(expected, Settings.Default.PayPalUseSignatur);
                 Assert.Equal(password, credentials.Password);
+            }
+        }
+
+        [Fact]
+        public void CredentialsViewModel_TypeSwitch_RefreshesBothRowsAndTheCertificateName()
+        {
+            using (new SettingScope("PayPalName", "", "PayPalSignatur", "", "PayPalUseSignatur", true))
+            {
+                var model = new SandboxCredentialModel();
+                var changes = new List<string>();
+                new CredentialsViewModel(model).PropertyChanged += (sender, e) => changes.Add(e.PropertyName);
+
+                model.CredentialType = AuthentificationType.Certificate;
+
+                Assert.Equal(new[] { "SignaturVisibility", "SignaturUsibility", "CertificateVisibility", "CertificateName" }, changes.Distinct());
             }
         }
 

@@ -404,7 +404,7 @@ namespace Torderel.Unternehmen.PaymentProvider
         /// <summary>
         /// Uploads the CashLedger to the Sipa Box.
         /// </summary>
-        /// <returns>Zero if successful, otherwise the errorcode from the <ref>BediWSClient</ref>.</returns>
+        /// <returns>The number of entries sent if successful, zero if the transfer failed.</returns>
         public Int32 Upload()
         {
             // A new adapter per call receives the whole model, including its settings and entries,

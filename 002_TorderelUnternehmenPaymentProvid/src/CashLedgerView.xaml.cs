@@ -20,13 +20,14 @@ namespace Torderel.Unternehmen.PaymentProvider
         {
             InitializeComponent();
 
-            // On first run both arrays are created sized to the current column count, with widths
-            // all zero and headers all null.
-            if (Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnWidths == null)
+            // On first run, or when stored arrays have fewer entries than the grid has columns, both
+            // arrays are created sized to the current column count, with widths all zero and
+            // headers all null.
+            if (Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnWidths == null || Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnWidths.Length < this.dataGrid.Columns.Count)
             {
                 Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnWidths = new double[this.dataGrid.Columns.Count];
             }
-            if (Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnOrder == null)
+            if (Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnOrder == null || Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnOrder.Length < this.dataGrid.Columns.Count)
             {
                 Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnOrder = new string[this.dataGrid.Columns.Count];
             }
@@ -64,9 +65,9 @@ namespace Torderel.Unternehmen.PaymentProvider
             {
                 if (Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnWidths != null)
                 {
-                    // Widths are stored by collection index, while headers are stored at their
-                    // DisplayIndex so the order array reads in on-screen order.
-                    Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnWidths[i] = this.dataGrid.Columns[i].ActualWidth;
+                    // Widths and headers are both stored at their DisplayIndex, so both arrays read
+                    // in on-screen order, as the constructor applies them.
+                    Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnWidths[this.dataGrid.Columns[i].DisplayIndex] = this.dataGrid.Columns[i].ActualWidth;
                 }
                 if (Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.UploadViewColumnOrder != null)
                 {

@@ -250,7 +250,7 @@ namespace Torderel.Unternehmen.PaymentProvider
         }
 
         /// <summary>
-        /// The assigned value is not read. Any set, even false, switches the model to Name mode.
+        /// True switches the model to Name mode, false to Number mode.
         /// </summary>
         public bool FindByName
         {
@@ -258,13 +258,13 @@ namespace Torderel.Unternehmen.PaymentProvider
 
             set
             {
-                model.FindMode = AccountIdentType.Name;
+                model.FindMode = value ? AccountIdentType.Name : AccountIdentType.Number;
                 FindModeChanged();
             }
         }
 
         /// <summary>
-        /// The assigned value is not read either. Any set switches the model to Number mode.
+        /// True switches the model to Number mode, false to Name mode.
         /// </summary>
         public bool FindByNumber
         {
@@ -272,7 +272,7 @@ namespace Torderel.Unternehmen.PaymentProvider
 
             set
             {
-                model.FindMode = AccountIdentType.Number;
+                model.FindMode = value ? AccountIdentType.Number : AccountIdentType.Name;
                 FindModeChanged();
             }
         }

@@ -92,7 +92,7 @@ namespace Torderel.Unternehmen.PaymentProvider
                     // named after their keys, and a count of 5.
                     var rows = local.Items.Cast<ICashLedgerItem>()
                         .OrderBy(cashLedgerItem => cashLedgerItem.Date)
-                        .GroupBy(cashLedgerItem => cashLedgerItem.Date.ToString("yyyy-MM"))
+                        .GroupBy(cashLedgerItem => cashLedgerItem.Date.ToString("yyyy-MM", System.Globalization.CultureInfo.InvariantCulture))
                         .Select(groupedRow => new
                         {
                             Month = groupedRow.Key,

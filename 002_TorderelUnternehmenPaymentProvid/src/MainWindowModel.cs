@@ -233,6 +233,9 @@ namespace Torderel.Unternehmen.PaymentProvider
       // global settings. LoadCashLedgerSettingsForUsedPayPalAccount reads the same indices, so
       // both methods must change together.
       var savedData = new string[20];
+      // Without a stored list an empty one is created, so the first-use branch below adds entry 0.
+      if (Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts == null)
+        Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts = new System.Collections.Generic.List<string[]>();
       // With stored entries, the entry at CurrentUsedAccount is fetched and slots 3 to 18 are
       // overwritten. Slots 0 to 2 keep their stored values.
       if(Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts.Count != 0)

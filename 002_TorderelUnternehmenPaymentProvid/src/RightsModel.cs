@@ -144,7 +144,7 @@ namespace Torderel.Unternehmen.PaymentProvider
                 if (this.currentRights != value)
                 {
                     this.currentRights = value;
-                    this.NotifyPropertyChangedEvent("AllRights");
+                    this.NotifyPropertyChangedEvent("CurrentRights");
                 }
             }
         }
@@ -284,10 +284,12 @@ namespace Torderel.Unternehmen.PaymentProvider
             Thread.CurrentThread.SetApartmentState(ApartmentState.STA);
 
             // The closure captures this run's own worker, so CheckRightsInternal polls this run's
-            // cancellation flag rather than whichever worker the property holds later.
+            // cancellation flag rather than whichever worker the property holds later. A run whose
+            // cancellation is pending when it ends completes as cancelled.
             worker.DoWork += (doWorkSender, doWorkE) =>
             {
                 this.CheckRightsInternal(worker);
+                doWorkE.Cancel = worker.CancellationPending;
             };
             // The event is copied into a local before the null test, so a handler removed in
             // between cannot lead to a call on null. Cancelled runs are dropped without raising
@@ -357,23 +359,43 @@ namespace Torderel.Unternehmen.PaymentProvider
 
                 // Each query is skipped once cancellation is pending. Passing a null worker skips
                 // every query and leaves all rights false. The order is payment transfers, then
-                // cash ledger, then document management.
+                // cash ledger, then document management. An answer is stored under the lock only
+                // while no cancellation is pending, so a run cancelled during its query never
+                // writes over the flags a newer run has reset.
                 if (backgroundWorker != null && !backgroundWorker.CancellationPending)
                 {
-                    this.EPaymentTransfersRight =
-                        this.GetRightInfo(berater, mandant, global::Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.AtomIdEZahlungsTransfer);
+                    bool right = this.GetRightInfo(berater, mandant, global::Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.AtomIdEZahlungsTransfer);
+                    lock (this)
+                    {
+                        if (!backgroundWorker.CancellationPending)
+                        {
+                            this.EPaymentTransfersRight = right;
+                        }
+                    }
                 }
 
                 if (backgroundWorker != null && !backgroundWorker.CancellationPending)
                 {
-                    this.CashLedgerRight =
-                        this.GetRightInfo(berater, mandant, global::Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.AtomIdKassenbuch);
+                    bool right = this.GetRightInfo(berater, mandant, global::Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.AtomIdKassenbuch);
+                    lock (this)
+                    {
+                        if (!backgroundWorker.CancellationPending)
+                        {
+                            this.CashLedgerRight = right;
+                        }
+                    }
                 }
 
                 if (backgroundWorker != null && !backgroundWorker.CancellationPending)
                 {
-                    this.DocumentManagementRight =
-                        this.GetRightInfo(berater, mandant, global::Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.AtomIdBelegwesen);
+                    bool right = this.GetRightInfo(berater, mandant, global::Torderel.Unternehmen.PaymentProvider.Properties.Settings.Default.AtomIdBelegwesen);
+                    lock (this)
+                    {
+                        if (!backgroundWorker.CancellationPending)
+                        {
+                            this.DocumentManagementRight = right;
+                        }
+                    }
                 }
 
                 // Set only when no cancellation was pending after the last query, so it means this

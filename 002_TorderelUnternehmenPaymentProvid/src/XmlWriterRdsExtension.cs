@@ -64,7 +64,7 @@ namespace Torderel.Unternehmen.PaymentProvider
     public static void WriteElementHeader(this XmlWriter writer, DateTime date, string description, int? consultantNumber, int? clientNumber, string clientName = null, string repository = null)
     {
       writer.WriteStartElement("header");
-      writer.WriteElementString("date", date.ToString("yyyy-MM-ddTHH:mm:ss"));
+      writer.WriteElementString("date", date.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture));
       if (!string.IsNullOrEmpty(description))
       {
         writer.WriteElementString("description", description);
@@ -208,10 +208,7 @@ namespace Torderel.Unternehmen.PaymentProvider
 
       WriteCurrencyCodeElement(writer, row.CurrencyCode);
       WriteInvoiceIdElement(writer, row.InvoiceId);
-      if (!string.IsNullOrEmpty(row.BookingText))
-      {
-        WriteBookingTextElement(writer, row.BookingText);
-      }
+      WriteBookingTextElement(writer, row.BookingText);
 
       writer.WriteEndElement();
     }

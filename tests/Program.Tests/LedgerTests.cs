@@ -63,7 +63,6 @@ namespace Program.Tests
         [InlineData("DiscountAmount", 0, "discountAmount", null)]
         [InlineData("InvoiceId", "", "invoiceId", null)]
         [InlineData("Information", "", "information", null)]
-        [InlineData("BookingText", "", "bookingText", null)]
         public void CashLedgerElement_WritesFieldsInRange_AndOmitsEmptyOrOutOfRangeOptionalOnes(string property, object value, string element, string expected)
         {
             Assert.Equal(expected, (string)Write(property, value).Element(element));
@@ -88,7 +87,8 @@ namespace Program.Tests
         [InlineData("Amount", -1e10, typeof(OverflowException))]
         [InlineData("CurrencyCode", "EU", typeof(OverflowException))]
         [InlineData("CurrencyCode", null, typeof(OverflowException))]
-        public void CashLedgerElement_RefusesBadAmountAndCurrency(string property, object value, Type exception)
+        [InlineData("BookingText", "", typeof(MissingFieldException))]
+        public void CashLedgerElement_RefusesBadAmountCurrencyAndMissingBookingText(string property, object value, Type exception)
         {
             Assert.Throws(exception, () => Write(property, value));
         }
@@ -140,6 +140,21 @@ namespace Program.Tests
             ledger += ProviderModelFactory.CreateInstance().ConvertTransactions(new SandboxTransaction[] { Ledger.Tx("A-00000000000000", new DateTime(2024, 1, 5, 12, 0, 0), "10.00", null) });
 
             Assert.Equal(expected, ledger.CanUpload());
+        }
+
+        [Fact]
+        public void FindMode_FollowsTheValueEitherOptionWrites()
+        {
+            CashLedgerModel ledger = Ledger.Model();
+            var view = new CashLedgerViewModel(ledger);
+
+            view.FindByNumber = true;
+            view.FindByName = false;
+            Assert.Equal(AccountIdentType.Number, ledger.FindMode);
+
+            view.FindByName = true;
+            view.FindByNumber = false;
+            Assert.Equal(AccountIdentType.Name, ledger.FindMode);
         }
     }
 }

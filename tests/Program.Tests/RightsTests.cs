@@ -21,13 +21,15 @@ namespace Program.Tests
             typeof(RightsModel).GetField("consultant", flags).SetValue(rights, consultant);
             typeof(RightsModel).GetField("client", flags).SetValue(rights, client);
             var worker = new BackgroundWorker { WorkerSupportsCancellation = true };
+            var currentRightsNotified = false;
+            ledger.PropertyChanged += (sender, e) => currentRightsNotified |= e.PropertyName == "CurrentRights";
 
             var result = typeof(RightsModel).GetMethod("CheckRightsInternal", flags).Invoke(rights, new object[] { worker });
             var finished = (EventHandler<RunWorkerCompletedEventArgs>)typeof(RightsModel).GetField("CheckRightsAsyncFinished", flags).GetValue(rights);
             finished(worker, new RunWorkerCompletedEventArgs(result, null, false));
 
             return string.Join(" ", result, rights.IsChecked, ledger.AccessGrantedEPaymentTransfer, ledger.AccessGrantedCashLedger,
-                ledger.AccessGrantedDocumentManagement, ledger.AccessGranted);
+                ledger.AccessGrantedDocumentManagement, ledger.AccessGranted, currentRightsNotified);
         }
     }
 
@@ -35,11 +37,11 @@ namespace Program.Tests
     public class RightsTests
     {
         [Theory]
-        [InlineData(1001, 1, "True True True True True True")]
-        [InlineData(1001, 2, "False True True False False False")]
-        [InlineData(2002, 7, "False True False True True False")]
-        [InlineData(3003, 9, "False False False False False False")]
-        [InlineData(0, 1, "False False False False False False")]
+        [InlineData(1001, 1, "True True True True True True True")]
+        [InlineData(1001, 2, "False True True False False False False")]
+        [InlineData(2002, 7, "False True False True True False False")]
+        [InlineData(3003, 9, "False False False False False False False")]
+        [InlineData(0, 1, "False False False False False False False")]
         public void Rights_AreAllThreeAtomRights_UncheckedOnAFaultOrWithoutNumbers(int consultant, int client, string expected)
         {
             Assert.NotNull(StandIn.Server);

@@ -408,7 +408,7 @@ namespace Torderel.Unternehmen.PaymentProvider
         public Int32 Upload()
         {
             // A new adapter per call receives the whole model, including its settings and entries,
-            // and returns 0 or an error code.
+            // and returns the number of entries sent, or 0 when the transfer failed.
             var a = new DuoCashLedgerAdapter();
             var result = a.Upload(this);
             this.Dirty = result == 0;

@@ -24,20 +24,20 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
         {
             // Must run first, because the columns used below come from the XAML.
             InitializeComponent();
-            if (Settings.Default.TransactionViewColumnWidths == null)
+            if (Settings.Default.TransactionViewColumnWidths == null || Settings.Default.TransactionViewColumnWidths.Length < DataGrid.Columns.Count)
             {
                 Settings.Default.TransactionViewColumnWidths = new double[DataGrid.Columns.Count];
             }
             
-            if (Settings.Default.TransactionViewColumnOrder == null)
+            if (Settings.Default.TransactionViewColumnOrder == null || Settings.Default.TransactionViewColumnOrder.Length < DataGrid.Columns.Count)
             {
                 Settings.Default.TransactionViewColumnOrder = new string[DataGrid.Columns.Count];
             }
 
             // Places columns by saved header one position at a time. For position i, it searches
             // columns i and later for the saved header and moves that column to i. Example: saved
-            // [B, A] and grid [A, B]: at i=0, B is found at 1 and moved to 0. The saved arrays
-            // need at least as many entries as the grid has columns.
+            // [B, A] and grid [A, B]: at i=0, B is found at 1 and moved to 0. Saved arrays with
+            // fewer entries than the grid has columns were recreated above.
             for (int i = 0; i < DataGrid.Columns.Count; i++)
             {
                 for(int j = i; j < DataGrid.Columns.Count; j++)

@@ -249,8 +249,8 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
                                        apiAccount.GetTransactionDetailsAsyncCancel -= cancelEvent;
 
                                      // The finished notification is sent only if the run was not
-                                     // cancelled, and completedEventArgs is passed on as it is.
-                                     if (!completedEventArgs.Cancelled)
+                                     // cancelled and the sender is an account, and completedEventArgs is passed on as it is.
+                                     if (!completedEventArgs.Cancelled && apiAccount != null)
                                        apiAccount.OnGetTransactionDetailsAsyncFinished(completedEventArgs,
                                          accountTransactionDetailsEventArgs);
 

@@ -546,7 +546,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                     this.OnProviderError("Fehler beim Abruf von Transaktionsdetails", completedEventArgs.Error);
                     this.ProgressChangedEvent("Fehler beim Abruf von Transaktionsdetails");
                 }
-                if (!completedEventArgs.Cancelled)
+                if (!completedEventArgs.Cancelled && account != null)
                 {
                     account.OnGetTransactionDetailsAsyncFinished(completedEventArgs, accountTransactionDetailsEventArgs);
                 }

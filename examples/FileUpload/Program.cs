@@ -1,4 +1,4 @@
-// Example for the BEDI upload component (001_TORDEREL): uploads one zip for an advisor and a client.
+// Example for the BEDI upload component (TORDEREL.BEDI.FileUpload): uploads one zip for an advisor and a client.
 //   FileUploadExample.exe ZIP BERATER MANDANT [PORT]
 // Writes RDSUpload.ini into the component's folder (MyComponent) with the URL of the BEDI server on
 // 127.0.0.1:PORT (default 8085, the stand-in stubs/BediServer) and prints DoRDSZipFileToBEDI's result.

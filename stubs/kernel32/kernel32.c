@@ -1,7 +1,8 @@
 /*
  * Stand-in for the INI functions of kernel32.dll, the Windows API that TORDEREL.DMS.Base.IniFile
- * calls (GetPrivateProfileString, GetPrivateProfileInt). Built as libkernel32.so by the 001
- * project (gcc); the dllmap in TORDEREL.BEDI.FileUpload.dll.config points Mono at it.
+ * calls (GetPrivateProfileString, GetPrivateProfileInt). Built as libkernel32.so by the
+ * TORDEREL.BEDI.FileUpload project (gcc); the dllmap in TORDEREL.BEDI.FileUpload.dll.config
+ * points Mono at it.
  * As on Windows: sections and keys are found without regard to case, blanks around names and
  * values are dropped, a value in matching quotes loses them, lines starting with ';' are comments.
  * The result is cut to the buffer size less one for the terminator, and the number of characters

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace FileUpload.Tests
 {
-    /// <summary>U2 proxy login dialog and U3 transfer report, shown under Xvfb.</summary>
+    /// <summary>The proxy login dialog and the transfer report, shown under Xvfb.</summary>
     public class DialogTests
     {
         private static object Stored(string name)

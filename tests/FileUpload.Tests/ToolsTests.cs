@@ -29,7 +29,7 @@ namespace FileUpload.Tests
         }
     }
 
-    /// <summary>U4 file helpers and U5 logging and configuration.</summary>
+    /// <summary>The file helpers, logging and configuration.</summary>
     public class ToolsTests : IDisposable
     {
         private readonly string dir = Component.TempDir();

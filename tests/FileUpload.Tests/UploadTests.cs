@@ -36,7 +36,7 @@ namespace FileUpload.Tests
         }
     }
 
-    /// <summary>U1: FileUploadStarter.DoRDSZipFileToBEDI against the BEDI stand-in.</summary>
+    /// <summary>FileUploadStarter.DoRDSZipFileToBEDI against the BEDI stand-in.</summary>
     public class UploadTests : IClassFixture<StandIn>, IDisposable
     {
         private readonly StandIn standIn;

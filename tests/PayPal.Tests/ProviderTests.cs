@@ -35,7 +35,7 @@ namespace PayPal.Tests
         }
     }
 
-    /// <summary>Jobs P2, P3, P4 and P9 through ProviderModelFactory with PayPalProvider=File.</summary>
+    /// <summary>Opening an account, loading transactions and details, and their ledger items, through ProviderModelFactory with PayPalProvider=File.</summary>
     public class ProviderTests
     {
         private static readonly DateTime From = new DateTime(2024, 1, 1);

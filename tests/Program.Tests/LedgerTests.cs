@@ -13,7 +13,7 @@ using Settings = Torderel.Unternehmen.PaymentProvider.Properties.Settings;
 
 namespace Program.Tests
 {
-    /// <summary>P4, P5, P6: the rules of XmlWriterRdsExtension and of CashLedgerModel.</summary>
+    /// <summary>The rules of XmlWriterRdsExtension and of CashLedgerModel.</summary>
     public class LedgerTests
     {
         private sealed class Entry : ICashLedgerItem

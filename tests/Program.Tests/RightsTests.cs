@@ -33,7 +33,7 @@ namespace Program.Tests
         }
     }
 
-    /// <summary>P5: the rights of a consultant and client from the web-service stand-in's data.</summary>
+    /// <summary>The rights of a consultant and client from the web-service stand-in's data.</summary>
     public class RightsTests
     {
         [Theory]

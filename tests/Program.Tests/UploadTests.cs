@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    /// <summary>P3, P4 and P6: a recorded account collected by MainModel and uploaded to the stand-in.</summary>
+    /// <summary>A recorded account collected by MainModel and uploaded to the stand-in.</summary>
     public class UploadTests
     {
         private static readonly XNamespace Archive = "http://xml.vendor.example/bedi/tps/document/v03.0";

@@ -1,4 +1,4 @@
-// B1-B5: IBwWSClient against the BEDI stand-in (stubs/BediServer), started here on the port of BediWSUrl (App.config).
+// IBwWSClient against the BEDI stand-in (stubs/BediServer), started here on the port of BediWSUrl (App.config).
 using System;
 using System.Configuration;
 using System.IO;

@@ -71,13 +71,13 @@ namespace TORDEREL.BEDI
         theX509Certificate = CreateCertificate();  
 
       String name = theX509Certificate.GetName();
-      int serialNumber = name.IndexOf("SERIALNUMBER");
+      int serialNumberIndex = name.IndexOf("SERIALNUMBER");
       
-      if (serialNumber > 0)
+      if (serialNumberIndex > 0)
       {
-        // Takes the 20 characters after "SERIALNUMBER" plus one more character (13 in all). The
+        // Skips "SERIALNUMBER" and one more character (13 in all) and takes the 20 after them. The
         // result is null when the name lacks that text or starts with it.
-        smartcardID = name.Substring(serialNumber + 13, 20);
+        smartcardID = name.Substring(serialNumberIndex + 13, 20);
       }
       
       return smartcardID;

@@ -293,7 +293,7 @@ namespace TORDEREL.BEDI
     /// </summary>
     public bool InitDialog(bool useNoProxyRegistryAuth, String user, String kennwort, String domain, String port)
     {
-      bool inputIsValid = false;
+      bool zeigeDialog = false;
       this.m_useNoProxyRegistryAuth = useNoProxyRegistryAuth;
       
       if(useNoProxyRegistryAuth)
@@ -325,7 +325,7 @@ namespace TORDEREL.BEDI
       }
       if( (useNoProxyRegistryAuth || kennwort.Length == 0 || user.Length == 0 || domain.Length == 0 || port.Length == 0) )
       {
-        inputIsValid = true;
+        zeigeDialog = true;
       }
       
       try
@@ -370,7 +370,7 @@ namespace TORDEREL.BEDI
       else
         txtKennwort.Focus();
       
-      return inputIsValid;
+      return zeigeDialog;
     }
 
     public string ConvertFromBase64(string strValue)

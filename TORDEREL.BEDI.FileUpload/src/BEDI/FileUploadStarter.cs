@@ -83,31 +83,31 @@ namespace TORDEREL.BEDI
 				// Example: BEDI;0;3;3;x;Saved<br>ok splits into six fields, giving error number 0,
 				// 3 documents, 3 processed and one info text, Saved, newline, ok. A reply that is
 				// too short or has a non-numeric count throws here and ends in the catch.
-				String[] strErrorNr = sResponse.Split(';');
+				String[] strResponseFields = sResponse.Split(';');
 				int iErrorNr = 0;
 				int iAnzDok =  0;
 				int iAnzVerarbDok =  0;
 
-				iErrorNr	= int.Parse (strErrorNr [this.RESPONSE_INDEX_ERRORNR]) ;
+				iErrorNr	= int.Parse (strResponseFields [this.RESPONSE_INDEX_ERRORNR]) ;
 				this.StopProgressBar();
 
 				if (iErrorNr == 0) 
 				{
-					iAnzDok =  int.Parse (strErrorNr [this.RESPONSE_INDEX_ANZDOK ]) ;
-					iAnzVerarbDok =  int.Parse (strErrorNr [this.RESPONSE_INDEX_ANZVERARBDOK ]) ;
+					iAnzDok =  int.Parse (strResponseFields [this.RESPONSE_INDEX_ANZDOK ]) ;
+					iAnzVerarbDok =  int.Parse (strResponseFields [this.RESPONSE_INDEX_ANZVERARBDOK ]) ;
 
 					ArrayList arrRzInfo = new ArrayList();
-					for ( int i = this.RESPONSE_INDEX_RZINFO; i < strErrorNr.Length; i++ ) 
+					for ( int i = this.RESPONSE_INDEX_RZINFO; i < strResponseFields.Length; i++ ) 
 					{
-						arrRzInfo.Add ( this.TransferResponse ( strErrorNr [i] ) );
+						arrRzInfo.Add ( this.TransferResponse ( strResponseFields [i] ) );
 					}
 				}
 				else
 				{
 					// For a non-zero error number the message is expected in field 5; if the reply
 					// is shorter, the index throws and the catch shows that exception instead.
-					BEDITools.ShowErrorBox( strErrorNr [RESPONSE_INDEX_RZINFO ] );
-					getLogger().Log (LevTypes.Error, "Bedi-Fehlermeldung: " + strErrorNr [RESPONSE_INDEX_RZINFO ]);
+					BEDITools.ShowErrorBox( strResponseFields [RESPONSE_INDEX_RZINFO ] );
+					getLogger().Log (LevTypes.Error, "Bedi-Fehlermeldung: " + strResponseFields [RESPONSE_INDEX_RZINFO ]);
 					return -1;
 				}
 			}

@@ -20,7 +20,7 @@ namespace TORDEREL.BEDI
 		/// Holds the caller's list itself rather than a copy. InitDialog needs it non-null and
 		/// filled with strings, otherwise the Count call or the cast throws.
 		/// </summary>
-		private System.Collections.ArrayList m_arrDoknotfound; // member
+		private System.Collections.ArrayList m_arrDokUebernommen; // member
 		private int m_iCountDocument    = 0;
 		private int m_iCountDocDone     = 0;
 		private System.Windows.Forms.Button button1;
@@ -133,12 +133,12 @@ namespace TORDEREL.BEDI
 		/// Must run before saving, since SaveMyFile reads the stored date and advisor. A null
 		/// Berater selects the header without advisor and client, and Mandant is then not shown.
 		/// </summary>
-		public void InitDialog ( int iCountDocument, int iCountDocDone, ArrayList arrDoknotfound, bool bUserCancel, 
+		public void InitDialog ( int iCountDocument, int iCountDocDone, ArrayList arrDokUebernommen, bool bUserCancel, 
 			string Berater, string Mandant, DateTime date )
 		{
 			this.m_sBerater = Berater;
 			this.m_sMandant = Mandant;
-			this.m_arrDoknotfound = arrDoknotfound;
+			this.m_arrDokUebernommen = arrDokUebernommen;
 			this.m_iCountDocument = iCountDocument;
 			this.m_iCountDocDone = iCountDocDone;
 			this.m_bUserCancel	= bUserCancel;
@@ -165,13 +165,13 @@ namespace TORDEREL.BEDI
 				this.richTextBox1.AppendText ("Der Vorgang wurde vom Benutzer abgebrochen.\n\n" );
 			}
 
-			if ( m_arrDoknotfound.Count > 0 ) 
+			if ( m_arrDokUebernommen.Count > 0 ) 
 			{
 				this.richTextBox1.AppendText ("Folgende Dateien wurden übernommen:\n" );
 
-				for ( int i = 0; i < m_arrDoknotfound.Count; i++ ) 
+				for ( int i = 0; i < m_arrDokUebernommen.Count; i++ ) 
 				{
-					string doc = (string)this.m_arrDoknotfound[i];
+					string doc = (string)this.m_arrDokUebernommen[i];
 					this.richTextBox1.AppendText ( doc );
 					this.richTextBox1.AppendText ("\n");
 				} // for

@@ -582,11 +582,8 @@ namespace TORDEREL.BEDI
                     requestStream.Close();
                     webResponse = (System.Net.HttpWebResponse)webRequest.GetResponse();
                 }
-                catch (System.Net.ProtocolViolationException ex)
+                catch (System.Net.ProtocolViolationException)
                 {
-                    string ss1 = ex.Message;
-                    System.Exception ex2 = ex.InnerException;
-                    string ss3 = ex.StackTrace;
                     throw;
                 }
                 // Cookies set by the post are merged so that later requests send them.
@@ -608,7 +605,6 @@ namespace TORDEREL.BEDI
                     throw new BEDIHttpException(strerror);
                 }
                 byte[] buffer = new byte[4096];
-                string contenttype = webResponse.ContentType;
 
 
                 // The body is read to its end and thrown away; only the success of the full read
@@ -785,7 +781,6 @@ namespace TORDEREL.BEDI
 
             System.Net.HttpStatusCode    httpStatus = webResponse.StatusCode;
 
-            int    statusCode = (int) httpStatus;
             // The codes 301, 302, 303, 304, 306 and 307 count as redirects; 305, 407 and all other
             // codes do not.
             switch (httpStatus)

@@ -182,7 +182,7 @@ namespace TORDEREL.DMS.Exchange.Base.Logging
 
 		// Attributes
 		private int m_iLevel = 0;
-		private int m_iDefaultTraceLevel = 40;
+		private int m_iDefaultTraceLevel = (int)LevTypes.General;
 		protected string m_sDomain = null;
 		private bool m_bExactLevelMatch = false;
 		private GenericWriter() {} // Defensify

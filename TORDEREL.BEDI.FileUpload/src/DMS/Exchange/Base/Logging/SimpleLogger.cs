@@ -11,7 +11,7 @@ namespace TORDEREL.DMS.Exchange.Base.Logging
 	/// </summary>
 	public class SimpleLogger: ILogger 
 	{
-		private int m_iDefaultTraceLevel = 40;
+		private int m_iDefaultTraceLevel = (int)LevTypes.General;
 
 		public SimpleLogger() 
 		{

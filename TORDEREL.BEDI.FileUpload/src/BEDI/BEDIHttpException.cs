@@ -16,7 +16,7 @@ namespace TORDEREL.BEDI
   [Serializable()]
     internal class BEDIHttpException : Exception
   {
-    private string convertSreamToString(Stream s)
+    private string convertStreamToString(Stream s)
     {
       // Reads the stream as UTF-7 line by line and joins the lines with no separator, so line
       // breaks are dropped.

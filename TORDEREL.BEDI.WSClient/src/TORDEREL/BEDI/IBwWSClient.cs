@@ -282,11 +282,11 @@ namespace TORDEREL.BEDI
 		/// <returns>Import-Protokoll</returns>
 		public TOImportProtokoll getImportProtokoll(string berater, string mandant, string sAuftragsID, bool bProtokollSaetzeJN)
 		{
-			TOImportProtokoll tOImportProtokoll = null;
+			TOImportProtokoll result = null;
 			try 
 			{
 				Init();
-				tOImportProtokoll = ws.getImportProtokoll(berater, mandant, sAuftragsID, bProtokollSaetzeJN);
+				result = ws.getImportProtokoll(berater, mandant, sAuftragsID, bProtokollSaetzeJN);
 			}
 			catch (HttpException e) 
 			{
@@ -327,7 +327,7 @@ namespace TORDEREL.BEDI
 			{
 				throw new BEDIHttpException("RemoteException: " + e.Message);
 			}
-			return tOImportProtokoll;
+			return result;
 		}
 
 		/// <summary>
@@ -753,10 +753,10 @@ namespace TORDEREL.BEDI
 					throw new BEDIHttpException(errText);
 				}
 			} 
-			catch(BEDIHttpException bEDIHttpException)
+			catch(BEDIHttpException ex)
 			{
 				// throw 'regulär' Gefangene weiter
-				throw bEDIHttpException;
+				throw ex;
 			}
 			catch(Exception)
 			{

@@ -57,7 +57,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -112,7 +112,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -167,7 +167,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -228,7 +228,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -290,7 +290,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -351,7 +351,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -415,7 +415,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -475,7 +475,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -530,7 +530,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -584,7 +584,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -639,7 +639,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -695,7 +695,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{

@@ -55,8 +55,7 @@ namespace TORDEREL.BEDI
                                                      false, // no password needed
                                                      null,
                                                      out cert);
-                X509Certificate cert_conv = new X509Certificate(cert);
-                return cert_conv;
+                return new X509Certificate(cert);
             }
             catch (Exception e)
             {

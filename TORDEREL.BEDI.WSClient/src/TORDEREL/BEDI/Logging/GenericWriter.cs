@@ -69,7 +69,7 @@ namespace TORDEREL.BEDI.Logging
 		#endregion // Protected Functions
 
 		#region IBediOnliner Member
-		private int m_iDefaultTraceLevel = 40;
+		private int m_iDefaultTraceLevel = (int) LevTypes.General;
 
 		/// <summary>
 		/// Logging main function to be overwritten

@@ -57,7 +57,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -112,7 +112,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -167,7 +167,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -228,7 +228,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -282,15 +282,15 @@ namespace TORDEREL.BEDI
 		/// <returns>Import-Protokoll</returns>
 		public TOImportProtokoll getImportProtokoll(string berater, string mandant, string sAuftragsID, bool bProtokollSaetzeJN)
 		{
-			TOImportProtokoll tOImportProtokoll = null;
+			TOImportProtokoll result = null;
 			try 
 			{
 				Init();
-				tOImportProtokoll = ws.getImportProtokoll(berater, mandant, sAuftragsID, bProtokollSaetzeJN);
+				result = ws.getImportProtokoll(berater, mandant, sAuftragsID, bProtokollSaetzeJN);
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -327,7 +327,7 @@ namespace TORDEREL.BEDI
 			{
 				throw new BEDIHttpException("RemoteException: " + e.Message);
 			}
-			return tOImportProtokoll;
+			return result;
 		}
 
 		/// <summary>
@@ -351,7 +351,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -415,7 +415,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -475,7 +475,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -530,7 +530,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -584,7 +584,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -639,7 +639,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -695,7 +695,7 @@ namespace TORDEREL.BEDI
 			}
 			catch (HttpException e) 
 			{
-				if (e.GetHttpCode() == 407) 
+				if (e.GetHttpCode() == (int) HttpStatusCode.ProxyAuthenticationRequired) 
 				{
 					try 
 					{
@@ -753,10 +753,10 @@ namespace TORDEREL.BEDI
 					throw new BEDIHttpException(errText);
 				}
 			} 
-			catch(BEDIHttpException bEDIHttpException)
+			catch(BEDIHttpException ex)
 			{
 				// throw 'regulär' Gefangene weiter
-				throw bEDIHttpException;
+				throw ex;
 			}
 			catch(Exception)
 			{

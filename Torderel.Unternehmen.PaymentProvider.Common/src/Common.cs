@@ -398,7 +398,7 @@ public abstract class AccountBase : NotifyPropertyChangedBase, IAccount, INotify
         this.ProgressChangedEvent(-1, userState);
     }
 
-    protected virtual void ProgressChangedEvent(int progressPrercent, object userState)
+    protected virtual void ProgressChangedEvent(int progressPercent, object userState)
     {
         var temp = this.ProgressChanged;
 
@@ -408,7 +408,7 @@ public abstract class AccountBase : NotifyPropertyChangedBase, IAccount, INotify
 
         if (temp != null)
         {
-            temp(this, new ProgressChangedEventArgs(progressPrercent, userState));
+            temp(this, new ProgressChangedEventArgs(progressPercent, userState));
         }
     }
 

@@ -527,15 +527,15 @@ public class GenericTextCreatorStrategy : ITextCreatorStrategy
     public GenericTextCreatorStrategy(Type sourceType, String template)
     {
         // Because the split is on every comma, the format part itself cannot contain a comma.
-        var temp = template.Split(',');
-        this.Template = temp[0];
+        var parts = template.Split(',');
+        this.Template = parts[0];
         this.ArgInfos = new List<IList<System.Reflection.PropertyInfo>>();
-        for (var i = 1; i < temp.Count(); i++)
+        for (var i = 1; i < parts.Count(); i++)
         {
             var list = new List<System.Reflection.PropertyInfo>();
             var localSourceType = sourceType;
 
-            foreach (var propertyName in temp[i].Split('.'))
+            foreach (var propertyName in parts[i].Split('.'))
             {
                 // Names are trimmed before matching, so "Date. Year" resolves; an unknown name
                 // makes First throw InvalidOperationException here. The next segment is looked up

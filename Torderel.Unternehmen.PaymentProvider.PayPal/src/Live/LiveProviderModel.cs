@@ -245,13 +245,13 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
             do
             {
                 var request = this.CreateTransactionSearchRequest(liveCredentials, from, currentEndDate);
-                bool muchData;
+                bool timedOut;
                 // A timeout of the call is treated as a reason to reconnect and retry the same
                 // request, until it succeeds or cancellation is requested; any other exception
                 // is thrown.
                 do
                 {
-                    muchData = false;
+                    timedOut = false;
                     try
                     {
                         result = callbackClient.TransactionSearch(request);
@@ -259,13 +259,13 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                     }
                     catch (TimeoutException)
                     {
-                        muchData = true;
+                        timedOut = true;
                         this.ProgressChangedEvent(Resources.ServerReconnect);
                     }
-                } while (muchData && !backgroundWoker.CancellationPending);
+                } while (timedOut && !backgroundWoker.CancellationPending);
 
                 // Cancelled while retrying: there is no new response to read.
-                if (muchData)
+                if (timedOut)
                 {
                     break;
                 }

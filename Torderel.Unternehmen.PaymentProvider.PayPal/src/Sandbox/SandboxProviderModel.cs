@@ -278,13 +278,13 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
 
                 // HACK: Wenn PayPal-Server nicht schnell genug antwortet, versuchen wir es automatisch solange, bis
                 // wir es hinkriegen. Kommt leider häufiger bei der Gegenseite vor.
-                bool success;
-                // The flag named success is set to true when the call times out, so the same
+                bool timedOut;
+                // timedOut is set to true when the call times out, so the same
                 // request is sent again until a call returns or cancellation is pending; a returned
                 // reply ends the loop with the flag false. Any other exception is thrown.
                 do
                 {
-                    success = false;
+                    timedOut = false;
                     try
                     {
                         response = client.TransactionSearch(request);
@@ -295,14 +295,14 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                     }
                     catch (TimeoutException)
                     {
-                        success = true;
+                        timedOut = true;
                         base.ProgressChangedEvent(Resources.ServerReconnect);
                     }
                 }
-                while (success && !backgroundWoker.CancellationPending);
+                while (timedOut && !backgroundWoker.CancellationPending);
 
                 // Abbruch während der Wiederholung: es gibt keine neue Antwort
-                if (success)
+                if (timedOut)
                 {
                     break;
                 }

@@ -88,11 +88,11 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
                     // for better performance only add and remove entries
                     if (transaction.ToUpload == true)
                     {
-                        TransactionsChangedEvent(NotifyCollectionChangedAction.Add, new List<INotifyPropertyChanged> { transaction as INotifyPropertyChanged });
+                        TransactionsChangedEvent(NotifyCollectionChangedAction.Add, new List<INotifyPropertyChanged> { transaction });
                     }
                     else
                     {
-                        TransactionsChangedEvent(NotifyCollectionChangedAction.Remove, new List<INotifyPropertyChanged> { transaction as INotifyPropertyChanged });
+                        TransactionsChangedEvent(NotifyCollectionChangedAction.Remove, new List<INotifyPropertyChanged> { transaction });
                     }
                 }
             }

@@ -292,10 +292,10 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
 
       if (response.PaymentTransactionDetails.PayerInfo != null)
       {
-        PayerInfoType payerInfo = response.PaymentTransactionDetails.PayerInfo as PayerInfoType;
+        PayerInfoType payerInfo = response.PaymentTransactionDetails.PayerInfo;
         if (payerInfo.Address != null)
         {
-          var address = response.PaymentTransactionDetails.PayerInfo.Address as AddressType;
+          var address = response.PaymentTransactionDetails.PayerInfo.Address;
           result.Name = address.Name;
           result.Street = address.Street1;
           result.AdditionalStreetInfo = address.Street2;
@@ -308,13 +308,13 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
       // from the payment item info; when it is true, the ReceiptID comes from the payment info.
       if (response.PaymentTransactionDetails.PaymentItemInfo != null)
       {
-        PaymentItemInfoType paymentItemInfo = response.PaymentTransactionDetails.PaymentItemInfo as PaymentItemInfoType;
+        PaymentItemInfoType paymentItemInfo = response.PaymentTransactionDetails.PaymentItemInfo;
         if (!UseReceiptId)
           FillReceiptId(result, paymentItemInfo);
       }
       if (response.PaymentTransactionDetails.PaymentInfo != null)
       {
-        PaymentInfoType paymentInfo = response.PaymentTransactionDetails.PaymentInfo as PaymentInfoType;
+        PaymentInfoType paymentInfo = response.PaymentTransactionDetails.PaymentInfo;
         if (UseReceiptId)
           FillReceiptId(result, paymentInfo);
         result.ShipAmount = paymentInfo.ShipAmount;

@@ -25,11 +25,11 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
       // AuthCert.
       if (!string.IsNullOrEmpty(liveCredentials.Signature))
       {
-        ((UserIdPasswordType)result.Credentials).Signature = liveCredentials.Signature;
+        result.Credentials.Signature = liveCredentials.Signature;
       }
       else
       {
-        ((UserIdPasswordType)result.Credentials).AuthCert = liveCredentials.Username;
+        result.Credentials.AuthCert = liveCredentials.Username;
       }
 
       return result;

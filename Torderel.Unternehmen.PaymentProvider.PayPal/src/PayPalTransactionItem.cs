@@ -21,7 +21,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
         /// </summary>
         public static CustomSecurityHeaderType GetSecurityHeader(this IPayPalCredentials credentials)
         {
-            var result = new CustomSecurityHeaderType
+            return new CustomSecurityHeaderType
             {
                 Credentials = new UserIdPasswordType
                 {
@@ -30,7 +30,6 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
                     Signature = credentials.Signature
                 }
             };
-            return result;
         }
     }
 

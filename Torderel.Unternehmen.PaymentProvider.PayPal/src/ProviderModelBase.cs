@@ -158,9 +158,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
     {
       ProgressChangedEvent(Properties.Resources.AccountOpen);
 
-      var account = new AccountModel(this) { Credentials = credentials };
-
-      return account;
+      return new AccountModel(this) { Credentials = credentials };
     }
 
     protected override void AttachAccount(Common.IAccount account)

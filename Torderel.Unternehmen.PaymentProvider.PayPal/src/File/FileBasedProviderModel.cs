@@ -359,7 +359,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
     /// </summary>
     private GetTransactionDetailsReq CreateTransactionDetailsRequest(TransactionBase transaction)
     {
-      var result = new GetTransactionDetailsReq
+      return new GetTransactionDetailsReq
       {
         GetTransactionDetailsRequest = new GetTransactionDetailsRequestType
         {
@@ -367,8 +367,6 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
           Version = PayPalApiVersion
         }
       };
-
-      return result;
     }
 
     /// <summary>

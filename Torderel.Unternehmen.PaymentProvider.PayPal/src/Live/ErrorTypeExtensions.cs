@@ -4,7 +4,6 @@
  */
 using Torderel.Unternehmen.PaymentProvider.Common;
 using System;
-using System.Text;
 
 namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
 {
@@ -14,7 +13,6 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
     {
       PaymentProviderServiceException result = new PaymentProviderServiceException();
 
-      StringBuilder messageBuilder = new StringBuilder();
       // Errors are added in array order; an empty array produces an exception with no errors.
       foreach (ErrorType activErrorType in that)
       {

@@ -162,8 +162,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
         public override ICredentials CreateCredentials()
         {
             ProgressChangedEvent(Resources.AccountInit);
-            var credentials = new LiveCredentialModel();
-            return credentials;
+            return new LiveCredentialModel();
         }
 
         /// <summary>
@@ -465,7 +464,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
         {
             // Because the Specified flags for Status and TransactionClass are false, the XML
             // serializer leaves both fields out, and the search filters by date only.
-            var request = new TransactionSearchRequest((CustomSecurityHeaderType)liveCredentials, new TransactionSearchReq
+            return new TransactionSearchRequest((CustomSecurityHeaderType)liveCredentials, new TransactionSearchReq
             {
                 TransactionSearchRequest = new TransactionSearchRequestType
                 {
@@ -479,7 +478,6 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                     TransactionClassSpecified = false
                 }
             });
-            return request;
         }
 
         /// <summary>
@@ -666,7 +664,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
         /// </summary>
         private GetTransactionDetailsReq CreateTransactionDetailsRequest(TransactionBase transaction)
         {
-            var request = new GetTransactionDetailsReq
+            return new GetTransactionDetailsReq
             {
                 GetTransactionDetailsRequest = new GetTransactionDetailsRequestType
                 {
@@ -674,7 +672,6 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                     Version = PayPalApiVersion
                 }
             };
-            return request;
         }
     }
 }

@@ -193,8 +193,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
             // here casts the credentials back to SandboxCredentialModel, so another credential
             // type fails with an InvalidCastException.
             this.ProgressChangedEvent(Resources.AccountInit);
-            var result = new SandboxCredentialModel();
-            return result;
+            return new SandboxCredentialModel();
         }
 
         protected override void RefreshBalanceInternal(object sender, AccountBalanceRefreshRequestEventArgs e)
@@ -556,7 +555,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
             // With XmlSerializer, a false Specified flag leaves its element out of the request, so
             // Status and TransactionClass are not sent and the server does not filter by them;
             // EndDateSpecified is true, so the end date is sent.
-            var request = new TransactionSearchRequest(
+            return new TransactionSearchRequest(
                 // Die Sicherheitsparameter für Übertragung des Passworts als Klartext geschützt durch HTTPS
                 (CustomSecurityHeaderType)sandboxCredentials,
                 new TransactionSearchReq
@@ -575,8 +574,6 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                                                TransactionClassSpecified = false
                                            }
                 });
-
-            return request;
         }
 
         protected override void OnGetTransactionDetailsAsyncInternal(object sender, AccountTransactionDetailsEventArgs accountTransactionDetailsEventArgs)

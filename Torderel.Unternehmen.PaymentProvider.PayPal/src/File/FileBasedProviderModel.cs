@@ -46,15 +46,15 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
     public override IEnumerable<ICashLedgerItem> ConvertTransactions(IEnumerable<INotifyPropertyChanged> transactions)
     {
       IList<ICashLedgerItem> result = new List<ICashLedgerItem>();
-      foreach (SandboxTransaction activTransaction in transactions.Cast<SandboxTransaction>())
+      foreach (SandboxTransaction transaction in transactions.Cast<SandboxTransaction>())
       {
         // If transaction is a fee only, grossAmount is null.
-        if (activTransaction.GrossAmount != 0.0)
-          result.Add(new GrossCashLedgerItem(activTransaction));
+        if (transaction.GrossAmount != 0.0)
+          result.Add(new GrossCashLedgerItem(transaction));
         // If transaction has no fee, feeAmount is null.
-        if (activTransaction.FeeAmount != 0.0)
+        if (transaction.FeeAmount != 0.0)
         {
-          result.Add(new FeeCashLedgerItem(activTransaction));
+          result.Add(new FeeCashLedgerItem(transaction));
         }
       }
 
@@ -137,22 +137,22 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
           {
             var result =
               response.PaymentTransactions.ToList();
-            result.ForEach(__ => e.Result.Add((SandboxTransaction)__));
+            result.ForEach(transaction => e.Result.Add((SandboxTransaction)transaction));
           }
         }
-        else if (response.Errors.Any(__ => __.ErrorCode == "11002"))
+        else if (response.Errors.Any(error => error.ErrorCode == "11002"))
         {
           // The earliest timestamp in the response becomes the new boundary. With endDate 12:00, a
           // minimum of 10:00 and a one-day span, this gives 7200 s and a progress of
           // (7200/86400)*100 = 8.
-          currentEndDate = response.PaymentTransactions.Min(__ => __.Timestamp.ToUniversalTime());
+          currentEndDate = response.PaymentTransactions.Min(transaction => transaction.Timestamp.ToUniversalTime());
           currentSeconds = (int)(endDate - currentEndDate).TotalSeconds;
           ProgressChangedEvent((int)(((double) currentSeconds / fullSeconds) * 100), string.Format(Common.Properties.Resources.TransactionsRefreshing, currentSeconds));
 
           // Only transactions strictly later than the boundary are added, so those at exactly the
           // earliest timestamp are left out of this page.
-          var collection = response.PaymentTransactions.Where(__ => __.Timestamp.ToUniversalTime() > currentEndDate).ToList();
-          collection.ForEach(__ => e.Result.Add((SandboxTransaction)__));
+          var collection = response.PaymentTransactions.Where(transaction => transaction.Timestamp.ToUniversalTime() > currentEndDate).ToList();
+          collection.ForEach(transaction => e.Result.Add((SandboxTransaction)transaction));
         }
         else
         {
@@ -189,8 +189,8 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
                          // Only transactions without InvoiceInformation are processed. A
                          // transaction whose details were filled earlier is skipped on later
                          // calls.
-                         var tIDs = accountTransactionDetailsEventArgs.Transactions.Where(e => e.InvoiceInformation == null).ToList();
-                         int totalCount = tIDs.Count();
+                         var pendingTransactions = accountTransactionDetailsEventArgs.Transactions.Where(e => e.InvoiceInformation == null).ToList();
+                         int totalCount = pendingTransactions.Count();
 
                          RequestResponseReader<GetTransactionDetailsReq, GetTransactionDetailsResponseType> reader =
                            new RequestResponseReader<GetTransactionDetailsReq, GetTransactionDetailsResponseType>(
@@ -210,10 +210,10 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
                          foreach (RequestResponsePair<GetTransactionDetailsReq, GetTransactionDetailsResponseType> item in
                            requestsResponses)
                          {
-                           string tID = item.Request.GetTransactionDetailsRequest.TransactionID;
+                           string transactionId = item.Request.GetTransactionDetailsRequest.TransactionID;
                            // Dictionary.Add throws if two recorded requests share a transaction
                            // id.
-                           responses.Add(tID, item.Response);
+                           responses.Add(transactionId, item.Response);
                          }
 
                          for (int i = 0; i < totalCount; i++)
@@ -226,16 +226,16 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
                              break;
                            }
 
-                           TransactionBase activTransaction = tIDs.ElementAt
+                           TransactionBase transaction = pendingTransactions.ElementAt
                              (i);
                            // Progress counts from 1, e.g. the second of four transactions reports
                            // (2/4)*100 = 50.
                            ProgressChangedEvent((int)(((double)(i + 1) / totalCount) * 100), string.Format("Details werden abgerufen ({0} von {1})", i + 1, totalCount));
 
-                           GetTransactionDetailsReq transactionDetailsRequest = CreateTransactionDetailsRequest(activTransaction);
+                           GetTransactionDetailsReq transactionDetailsRequest = CreateTransactionDetailsRequest(transaction);
                            // The indexer throws KeyNotFoundException when a pending transaction
                            // has no recorded response with the same id.
-                           activTransaction.InvoiceInformation = DownloadTransactionDetail(transactionDetailsRequest, responses[activTransaction.TransactionId]);
+                           transaction.InvoiceInformation = DownloadTransactionDetail(transactionDetailsRequest, responses[transaction.TransactionId]);
 
                            Thread.Sleep(100);
                          }
@@ -321,12 +321,12 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
         result.ExchangeRate = paymentInfo.ExchangeRate;
         if (paymentInfo.TaxAmount != null)
         {
-          double ta = 0.0;
+          double taxAmount = 0.0;
           // Parsed with the invariant culture, like the balance. If parsing fails, TaxAmount keeps
           // its default, but the currency is still set.
-          if (double.TryParse(paymentInfo.TaxAmount.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out ta))
+          if (double.TryParse(paymentInfo.TaxAmount.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out taxAmount))
           {
-            result.TaxAmount = ta;
+            result.TaxAmount = taxAmount;
           }
           result.TaxCurrency = paymentInfo.TaxAmount.currencyID.ToString();
         }

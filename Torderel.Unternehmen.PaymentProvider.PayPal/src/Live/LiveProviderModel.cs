@@ -97,7 +97,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
         /// The URL is read from settings once and cached; a later settings change only takes effect
         /// after the setter resets the field to null.
         /// </summary>
-        private EndpointAddress PayPalSingnaturEndpointAddress
+        private EndpointAddress PayPalSignaturEndpointAddress
         {
             get
             {
@@ -142,7 +142,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
             if (!string.IsNullOrEmpty(liveCredentials.Signature))
             {
                 this.PayPalBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
-                client = new PayPalAPIInterfaceClient(this.PayPalBinding, this.PayPalSingnaturEndpointAddress);
+                client = new PayPalAPIInterfaceClient(this.PayPalBinding, this.PayPalSignaturEndpointAddress);
             }
             else
             {
@@ -225,7 +225,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
             var from = e.From.ToUniversalTime();
             var to = e.To.ToUniversalTime();
 
-            PayPalAPIInterface callbackClient = this.CreateClient(liveCredentials);
+            PayPalAPIInterface client = this.CreateClient(liveCredentials);
             TransactionSearchResponse result = null;
 
             var span = to - from;
@@ -253,7 +253,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                     timedOut = false;
                     try
                     {
-                        result = callbackClient.TransactionSearch(request);
+                        result = client.TransactionSearch(request);
                         recorder.Record(request, result);
                     }
                     catch (TimeoutException)
@@ -276,7 +276,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
 
                     if (searchResult.PaymentTransactions != null)
                     {
-                        searchResult.PaymentTransactions.ToList().ForEach(__ => e.Result.Add((LiveTransaction)__));
+                        searchResult.PaymentTransactions.ToList().ForEach(transaction => e.Result.Add((LiveTransaction)transaction));
                     }
                 }
                 else
@@ -297,7 +297,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                         // boundary timestamp fall inside the next search, which includes its end
                         // date.
                         var payment = searchResult.PaymentTransactions.Where(transaction => transaction.Timestamp.ToUniversalTime() > currentEndDate);
-                        payment.ToList().ForEach(__ => e.Result.Add((LiveTransaction)__));
+                        payment.ToList().ForEach(transaction => e.Result.Add((LiveTransaction)transaction));
                     }
                     else
                     {
@@ -327,14 +327,14 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
             var from = e.From.ToUniversalTime();
             var to = e.To.ToUniversalTime();
 
-            var callbackClient = this.CreateClient(liveCredentials);
+            var client = this.CreateClient(liveCredentials);
 
             var span = to - from;
             int spanInSeconds = (int)span.TotalSeconds;
             // The starting slice count comes from the base class, which is given the span in
             // seconds.
             int pageCount = DefaultPageCount(spanInSeconds);
-            bool sucess;
+            bool success;
             do
             {
                 // Each attempt starts over from an empty result, so pages from a failed attempt
@@ -346,23 +346,23 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                 // and the slices [0,33333], [33334,66667] and [66668,100000].
                 var pageTime = spanInSeconds / pageCount;
                 DateTime iterationTo = iterationFrom.AddSeconds(pageTime);
-                sucess = true;
+                success = true;
                 // Loads all slices except the last one. The loop stops at the first failed page or
                 // when cancellation is requested.
-                for (int i = 0; i < (pageCount - 1) && sucess != false; i++)
+                for (int i = 0; i < (pageCount - 1) && success != false; i++)
                 {
                     if (backgroundWoker != null && backgroundWoker.CancellationPending)
                     {
                         break;
                     }
                     this.ProgressChangedEvent((int)((double)i / (double)pageCount * 100), string.Format("Transaktionen in werden {0} Segmenten von max. 100 Transaktionen geladen...", pageCount));
-                    sucess &= this.TryReadPage(callbackClient, this.CreateTransactionSearchRequest(liveCredentials, iterationFrom, iterationTo), e.Result);
+                    success &= this.TryReadPage(client, this.CreateTransactionSearchRequest(liveCredentials, iterationFrom, iterationTo), e.Result);
                     // The next slice starts one second after the previous end, so adjacent slices
                     // do not overlap.
                     iterationFrom = iterationTo.AddSeconds(1);
                     iterationTo = iterationFrom.AddSeconds(pageTime);
                 }
-                if (sucess)
+                if (success)
                 {
                     // After a cancellation the success flag is still true, so this break also
                     // leaves the outer retry loop.
@@ -376,10 +376,10 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                     }
                     // The last slice always ends at the exact end date, so it also covers the
                     // seconds lost to integer division.
-                    sucess &= this.TryReadPage(callbackClient, this.CreateTransactionSearchRequest(liveCredentials, iterationFrom, to), e.Result);
+                    success &= this.TryReadPage(client, this.CreateTransactionSearchRequest(liveCredentials, iterationFrom, to), e.Result);
                 }
 
-                if (!sucess)
+                if (!success)
                 {
                     // Doubling halves each slice, so every slice has fewer transactions and
                     // smaller responses in the next attempt.
@@ -398,7 +398,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                         Settings.Default.LastSuccessfullPageSize = pageTime;
                     }
                 }
-            } while (!sucess);
+            } while (!success);
 
             if (backgroundWoker != null && backgroundWoker.CancellationPending)
             {
@@ -503,8 +503,8 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                 // Only transactions without invoice information are fetched, so a repeated call
                 // does not load them again. A transaction whose lookup returned null is fetched
                 // again next time.
-                var loadTransaction = accountTransactionDetailsEventArgs.Transactions.Where(e => e.InvoiceInformation == null).ToList();
-                var countLoadTransactions = loadTransaction.Count();
+                var transactionsToLoad = accountTransactionDetailsEventArgs.Transactions.Where(e => e.InvoiceInformation == null).ToList();
+                var countLoadTransactions = transactionsToLoad.Count();
 
                 // The security header is built once and reused for every detail call in this run.
                 var securityHeaderType = (CustomSecurityHeaderType)credentials;
@@ -519,7 +519,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                             doWorkEventArgs.Cancel = true;
                             break;
                         }
-                        var transaction = loadTransaction.ElementAt(index);
+                        var transaction = transactionsToLoad.ElementAt(index);
 
                         // Example: with 4 transactions, the second one reports 50% and "2 von 4".
                         ProgressChangedEvent((int)(((double)(index + 1) / (double)countLoadTransactions) * 100), String.Format("Details werden abgerufen ({0} von {1})", index + 1, countLoadTransactions));

@@ -116,7 +116,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
         /// <summary>
         ///   Erzeugt dynamisch eine EndpointAddress-Instanz für die Verbindung zu PayPal
         /// </summary>
-        private EndpointAddress PayPalSingnaturEndpointAddress
+        private EndpointAddress PayPalSignaturEndpointAddress
         {
             get
             {
@@ -175,7 +175,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                 // The cached binding may still be set to Certificate by an earlier certificate
                 // account, so the signature client resets it.
                 PayPalBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
-                client = new PayPalAPIInterfaceClient(PayPalBinding, PayPalSingnaturEndpointAddress);
+                client = new PayPalAPIInterfaceClient(PayPalBinding, PayPalSignaturEndpointAddress);
             }
             else
             {
@@ -517,8 +517,8 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                     foreach (PaymentTransactionSearchResultType item in
                         searchResponse.PaymentTransactions)
                     {
-                        var temp = (SandboxTransaction)item;
-                        destination.Add(temp);
+                        var transaction = (SandboxTransaction)item;
+                        destination.Add(transaction);
                     }
             }
             }

@@ -46,15 +46,15 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
     public override IEnumerable<ICashLedgerItem> ConvertTransactions(IEnumerable<INotifyPropertyChanged> transactions)
     {
       IList<ICashLedgerItem> result = new List<ICashLedgerItem>();
-      foreach (TransactionBase activTransaction in transactions.Cast<TransactionBase>())
+      foreach (TransactionBase transaction in transactions.Cast<TransactionBase>())
       {
         // If transaction is a fee only, grossAmount is null.
-        if (activTransaction.GrossAmount != 0.0)
-          result.Add(new GrossCashLedgerItem(activTransaction));
+        if (transaction.GrossAmount != 0.0)
+          result.Add(new GrossCashLedgerItem(transaction));
         // If transaction has no fee, feeAmount is null.
-        if (activTransaction.FeeAmount != 0.0)
+        if (transaction.FeeAmount != 0.0)
         {
-          result.Add(new FeeCashLedgerItem(activTransaction));
+          result.Add(new FeeCashLedgerItem(transaction));
         }
       }
 
@@ -66,71 +66,71 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
     /// invoice details were fetched, and assembles the description from the invoice fields
     /// otherwise.
     /// </summary>
-    private string CreateTransactionExtendInfo(TransactionBase sandboxTransaction, string typeName)
+    private string CreateTransactionExtendInfo(TransactionBase transaction, string typeName)
     {
       StringBuilder infoBuilder = new StringBuilder();
-      if (sandboxTransaction.InvoiceInformation == null)
+      if (transaction.InvoiceInformation == null)
       {
         // The template receives six arguments in this order: typeName, name or "-", email or "-",
         // state, timestamp and transaction id.
         infoBuilder.Append(string.Format(Properties.Settings.Default.InfoTemplate, typeName,
-          string.IsNullOrEmpty(sandboxTransaction.Name) ? "-" : sandboxTransaction.Name,
-          string.IsNullOrEmpty(sandboxTransaction.Email) ? "-" : sandboxTransaction.Email,
-          sandboxTransaction.State, sandboxTransaction.Timestamp, sandboxTransaction.TransactionId));
+          string.IsNullOrEmpty(transaction.Name) ? "-" : transaction.Name,
+          string.IsNullOrEmpty(transaction.Email) ? "-" : transaction.Email,
+          transaction.State, transaction.Timestamp, transaction.TransactionId));
         return infoBuilder.ToString();
       }
       else
       {
         // Name
-        if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.Name))
+        if (!string.IsNullOrEmpty(transaction.InvoiceInformation.Name))
         {
-          infoBuilder.Append(sandboxTransaction.InvoiceInformation.Name);
+          infoBuilder.Append(transaction.InvoiceInformation.Name);
         }
-        else if (!string.IsNullOrEmpty(sandboxTransaction.Name))
+        else if (!string.IsNullOrEmpty(transaction.Name))
         {
-          infoBuilder.Append(sandboxTransaction.Name);
+          infoBuilder.Append(transaction.Name);
         }
         else
         {
-          infoBuilder.Append(sandboxTransaction.Email);
+          infoBuilder.Append(transaction.Email);
         }
         // Address
-        if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.Street))
+        if (!string.IsNullOrEmpty(transaction.InvoiceInformation.Street))
         {
-          infoBuilder.Append(string.Format(", {0}", sandboxTransaction.InvoiceInformation.Street));
+          infoBuilder.Append(string.Format(", {0}", transaction.InvoiceInformation.Street));
         }
 
-        if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.AdditionalStreetInfo))
+        if (!string.IsNullOrEmpty(transaction.InvoiceInformation.AdditionalStreetInfo))
         {
-          infoBuilder.Append(string.Format(", {0}", sandboxTransaction.InvoiceInformation.AdditionalStreetInfo));
+          infoBuilder.Append(string.Format(", {0}", transaction.InvoiceInformation.AdditionalStreetInfo));
         }
 
         // Country and postal code are only written when a city is present, e.g. city "Berlin",
         // country "Germany", postal "10115" gives ", (Germany) 10115 Berlin".
-        if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.CityName))
+        if (!string.IsNullOrEmpty(transaction.InvoiceInformation.CityName))
         {
           infoBuilder.Append(",");
-          if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.CountryName))
+          if (!string.IsNullOrEmpty(transaction.InvoiceInformation.CountryName))
           {
-            infoBuilder.Append(string.Format(" ({0})", sandboxTransaction.InvoiceInformation.CountryName));
+            infoBuilder.Append(string.Format(" ({0})", transaction.InvoiceInformation.CountryName));
           }
 
-          if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.PostalCode))
+          if (!string.IsNullOrEmpty(transaction.InvoiceInformation.PostalCode))
           {
-            infoBuilder.Append(string.Format(" {0}", sandboxTransaction.InvoiceInformation.PostalCode));
+            infoBuilder.Append(string.Format(" {0}", transaction.InvoiceInformation.PostalCode));
           }
 
-          infoBuilder.Append(string.Format(" {0}", sandboxTransaction.InvoiceInformation.CityName));
+          infoBuilder.Append(string.Format(" {0}", transaction.InvoiceInformation.CityName));
         }
 
         // ReceiptId or TransactionId
-        if (!string.IsNullOrEmpty(sandboxTransaction.InvoiceInformation.ReceiptID))
+        if (!string.IsNullOrEmpty(transaction.InvoiceInformation.ReceiptID))
         {
-          infoBuilder.Append(string.Format(", {0}", sandboxTransaction.InvoiceInformation.ReceiptID));
+          infoBuilder.Append(string.Format(", {0}", transaction.InvoiceInformation.ReceiptID));
         }
         else
         {
-          infoBuilder.Append(string.Format(", {0}", sandboxTransaction.TransactionId));
+          infoBuilder.Append(string.Format(", {0}", transaction.TransactionId));
         }
 
         return infoBuilder.ToString();

@@ -9,14 +9,14 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
 {
   public static class ErrorTypeExtensions
   {
-    public static Exception ToException(this ErrorType[] that)
+    public static Exception ToException(this ErrorType[] errors)
     {
       PaymentProviderServiceException result = new PaymentProviderServiceException();
 
       // Errors are added in array order; an empty array produces an exception with no errors.
-      foreach (ErrorType activErrorType in that)
+      foreach (ErrorType error in errors)
       {
-        result.AddError(new PaymentProviderError { ErrorCode = activErrorType.ErrorCode, ShortMessage = activErrorType.ShortMessage, LongMessage = activErrorType.LongMessage });
+        result.AddError(new PaymentProviderError { ErrorCode = error.ErrorCode, ShortMessage = error.ShortMessage, LongMessage = error.LongMessage });
       }
 
       return result;

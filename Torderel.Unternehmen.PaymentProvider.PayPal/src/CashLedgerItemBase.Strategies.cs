@@ -13,7 +13,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
         /// A strategy is a template of the form "format,path,path" (see GenericTextCreatorStrategy),
         /// e.g. "{0} {1},Name,TransactionId".
         /// </summary>
-        private TextCreatorStrategy BuildTextCreater(TextCreatorStrategy defaultCreator, string strategy)
+        private TextCreatorStrategy BuildTextCreator(TextCreatorStrategy defaultCreator, string strategy)
         {
             if (string.IsNullOrEmpty(strategy))
             {

@@ -84,12 +84,12 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
                         }
                     };
 
-            InformationTextCreator = BuildTextCreater(_ => this.DefaultInformation(), GetInformationStrtegie());
-            InvoiceIdCreator = BuildTextCreater(_ => this.DefaultInvoiceId(), GetInvoiceIdStrategy());
-            BookingTextCreator = BuildTextCreater(_ => this.DefaultText(), GetBookingTextStrategy());
+            InformationTextCreator = BuildTextCreator(_ => this.DefaultInformation(), GetInformationStrtegie());
+            InvoiceIdCreator = BuildTextCreator(_ => this.DefaultInvoiceId(), GetInvoiceIdStrategy());
+            BookingTextCreator = BuildTextCreator(_ => this.DefaultText(), GetBookingTextStrategy());
             // The cost ids have an empty default, unlike the other texts.
-            CostIdCreator = BuildTextCreater(_ => string.Empty, this.GetCost1Strategy());
-            CostId2Creator = BuildTextCreater(_ => string.Empty, this.GetCost2Strategy());
+            CostIdCreator = BuildTextCreator(_ => string.Empty, this.GetCost1Strategy());
+            CostId2Creator = BuildTextCreator(_ => string.Empty, this.GetCost2Strategy());
         }
 
         #endregion

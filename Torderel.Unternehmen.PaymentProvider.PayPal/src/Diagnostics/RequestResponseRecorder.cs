@@ -57,7 +57,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Diagnostics
             // The file name is chosen once and reused by later calls.
             PrepareFile(sourceName, type);
 
-            RecordInternal();
+            WriteFileInternal();
         }
 
         private void PrepareFile(string source, string fileType)
@@ -115,7 +115,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Diagnostics
             return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "TORDEREL", "E-Zahlungstransfer", "Recording");
         }
 
-        private void RecordInternal()
+        private void WriteFileInternal()
         {
             if (!isRecordingEnabled)
             {

@@ -97,7 +97,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
         /// The URL is read from settings once and cached; a later settings change only takes effect
         /// after the setter resets the field to null.
         /// </summary>
-        private EndpointAddress PayPalSingnaturEndpointAddress
+        private EndpointAddress PayPalSignaturEndpointAddress
         {
             get
             {
@@ -142,7 +142,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
             if (!string.IsNullOrEmpty(liveCredentials.Signature))
             {
                 this.PayPalBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
-                client = new PayPalAPIInterfaceClient(this.PayPalBinding, this.PayPalSingnaturEndpointAddress);
+                client = new PayPalAPIInterfaceClient(this.PayPalBinding, this.PayPalSignaturEndpointAddress);
             }
             else
             {
@@ -162,8 +162,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
         public override ICredentials CreateCredentials()
         {
             ProgressChangedEvent(Resources.AccountInit);
-            var credentials = new LiveCredentialModel();
-            return credentials;
+            return new LiveCredentialModel();
         }
 
         /// <summary>
@@ -226,7 +225,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
             var from = e.From.ToUniversalTime();
             var to = e.To.ToUniversalTime();
 
-            PayPalAPIInterface callbackClient = this.CreateClient(liveCredentials);
+            PayPalAPIInterface client = this.CreateClient(liveCredentials);
             TransactionSearchResponse result = null;
 
             var span = to - from;
@@ -245,27 +244,27 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
             do
             {
                 var request = this.CreateTransactionSearchRequest(liveCredentials, from, currentEndDate);
-                bool muchData;
+                bool timedOut;
                 // A timeout of the call is treated as a reason to reconnect and retry the same
                 // request, until it succeeds or cancellation is requested; any other exception
                 // is thrown.
                 do
                 {
-                    muchData = false;
+                    timedOut = false;
                     try
                     {
-                        result = callbackClient.TransactionSearch(request);
+                        result = client.TransactionSearch(request);
                         recorder.Record(request, result);
                     }
                     catch (TimeoutException)
                     {
-                        muchData = true;
+                        timedOut = true;
                         this.ProgressChangedEvent(Resources.ServerReconnect);
                     }
-                } while (muchData && !backgroundWoker.CancellationPending);
+                } while (timedOut && !backgroundWoker.CancellationPending);
 
                 // Cancelled while retrying: there is no new response to read.
-                if (muchData)
+                if (timedOut)
                 {
                     break;
                 }
@@ -277,7 +276,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
 
                     if (searchResult.PaymentTransactions != null)
                     {
-                        searchResult.PaymentTransactions.ToList().ForEach(__ => e.Result.Add((LiveTransaction)__));
+                        searchResult.PaymentTransactions.ToList().ForEach(transaction => e.Result.Add((LiveTransaction)transaction));
                     }
                 }
                 else
@@ -298,7 +297,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                         // boundary timestamp fall inside the next search, which includes its end
                         // date.
                         var payment = searchResult.PaymentTransactions.Where(transaction => transaction.Timestamp.ToUniversalTime() > currentEndDate);
-                        payment.ToList().ForEach(__ => e.Result.Add((LiveTransaction)__));
+                        payment.ToList().ForEach(transaction => e.Result.Add((LiveTransaction)transaction));
                     }
                     else
                     {
@@ -328,14 +327,14 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
             var from = e.From.ToUniversalTime();
             var to = e.To.ToUniversalTime();
 
-            var callbackClient = this.CreateClient(liveCredentials);
+            var client = this.CreateClient(liveCredentials);
 
             var span = to - from;
             int spanInSeconds = (int)span.TotalSeconds;
             // The starting slice count comes from the base class, which is given the span in
             // seconds.
             int pageCount = DefaultPageCount(spanInSeconds);
-            bool sucess;
+            bool success;
             do
             {
                 // Each attempt starts over from an empty result, so pages from a failed attempt
@@ -347,23 +346,23 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                 // and the slices [0,33333], [33334,66667] and [66668,100000].
                 var pageTime = spanInSeconds / pageCount;
                 DateTime iterationTo = iterationFrom.AddSeconds(pageTime);
-                sucess = true;
+                success = true;
                 // Loads all slices except the last one. The loop stops at the first failed page or
                 // when cancellation is requested.
-                for (int i = 0; i < (pageCount - 1) && sucess != false; i++)
+                for (int i = 0; i < (pageCount - 1) && success != false; i++)
                 {
                     if (backgroundWoker != null && backgroundWoker.CancellationPending)
                     {
                         break;
                     }
                     this.ProgressChangedEvent((int)((double)i / (double)pageCount * 100), string.Format("Transaktionen in werden {0} Segmenten von max. 100 Transaktionen geladen...", pageCount));
-                    sucess &= this.TryReadPage(callbackClient, this.CreateTransactionSearchRequest(liveCredentials, iterationFrom, iterationTo), e.Result);
+                    success &= this.TryReadPage(client, this.CreateTransactionSearchRequest(liveCredentials, iterationFrom, iterationTo), e.Result);
                     // The next slice starts one second after the previous end, so adjacent slices
                     // do not overlap.
                     iterationFrom = iterationTo.AddSeconds(1);
                     iterationTo = iterationFrom.AddSeconds(pageTime);
                 }
-                if (sucess)
+                if (success)
                 {
                     // After a cancellation the success flag is still true, so this break also
                     // leaves the outer retry loop.
@@ -377,10 +376,10 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                     }
                     // The last slice always ends at the exact end date, so it also covers the
                     // seconds lost to integer division.
-                    sucess &= this.TryReadPage(callbackClient, this.CreateTransactionSearchRequest(liveCredentials, iterationFrom, to), e.Result);
+                    success &= this.TryReadPage(client, this.CreateTransactionSearchRequest(liveCredentials, iterationFrom, to), e.Result);
                 }
 
-                if (!sucess)
+                if (!success)
                 {
                     // Doubling halves each slice, so every slice has fewer transactions and
                     // smaller responses in the next attempt.
@@ -399,7 +398,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                         Settings.Default.LastSuccessfullPageSize = pageTime;
                     }
                 }
-            } while (!sucess);
+            } while (!success);
 
             if (backgroundWoker != null && backgroundWoker.CancellationPending)
             {
@@ -465,7 +464,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
         {
             // Because the Specified flags for Status and TransactionClass are false, the XML
             // serializer leaves both fields out, and the search filters by date only.
-            var request = new TransactionSearchRequest((CustomSecurityHeaderType)liveCredentials, new TransactionSearchReq
+            return new TransactionSearchRequest((CustomSecurityHeaderType)liveCredentials, new TransactionSearchReq
             {
                 TransactionSearchRequest = new TransactionSearchRequestType
                 {
@@ -479,7 +478,6 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                     TransactionClassSpecified = false
                 }
             });
-            return request;
         }
 
         /// <summary>
@@ -505,8 +503,8 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                 // Only transactions without invoice information are fetched, so a repeated call
                 // does not load them again. A transaction whose lookup returned null is fetched
                 // again next time.
-                var loadTransaction = accountTransactionDetailsEventArgs.Transactions.Where(e => e.InvoiceInformation == null).ToList();
-                var countLoadTransactions = loadTransaction.Count();
+                var transactionsToLoad = accountTransactionDetailsEventArgs.Transactions.Where(e => e.InvoiceInformation == null).ToList();
+                var countLoadTransactions = transactionsToLoad.Count();
 
                 // The security header is built once and reused for every detail call in this run.
                 var securityHeaderType = (CustomSecurityHeaderType)credentials;
@@ -521,7 +519,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                             doWorkEventArgs.Cancel = true;
                             break;
                         }
-                        var transaction = loadTransaction.ElementAt(index);
+                        var transaction = transactionsToLoad.ElementAt(index);
 
                         // Example: with 4 transactions, the second one reports 50% and "2 von 4".
                         ProgressChangedEvent((int)(((double)(index + 1) / (double)countLoadTransactions) * 100), String.Format("Details werden abgerufen ({0} von {1})", index + 1, countLoadTransactions));
@@ -666,7 +664,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
         /// </summary>
         private GetTransactionDetailsReq CreateTransactionDetailsRequest(TransactionBase transaction)
         {
-            var request = new GetTransactionDetailsReq
+            return new GetTransactionDetailsReq
             {
                 GetTransactionDetailsRequest = new GetTransactionDetailsRequestType
                 {
@@ -674,7 +672,6 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                     Version = PayPalApiVersion
                 }
             };
-            return request;
         }
     }
 }

@@ -116,7 +116,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
         /// <summary>
         ///   Erzeugt dynamisch eine EndpointAddress-Instanz für die Verbindung zu PayPal
         /// </summary>
-        private EndpointAddress PayPalSingnaturEndpointAddress
+        private EndpointAddress PayPalSignaturEndpointAddress
         {
             get
             {
@@ -175,7 +175,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                 // The cached binding may still be set to Certificate by an earlier certificate
                 // account, so the signature client resets it.
                 PayPalBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
-                client = new PayPalAPIInterfaceClient(PayPalBinding, PayPalSingnaturEndpointAddress);
+                client = new PayPalAPIInterfaceClient(PayPalBinding, PayPalSignaturEndpointAddress);
             }
             else
             {
@@ -193,8 +193,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
             // here casts the credentials back to SandboxCredentialModel, so another credential
             // type fails with an InvalidCastException.
             this.ProgressChangedEvent(Resources.AccountInit);
-            var result = new SandboxCredentialModel();
-            return result;
+            return new SandboxCredentialModel();
         }
 
         protected override void RefreshBalanceInternal(object sender, AccountBalanceRefreshRequestEventArgs e)
@@ -278,13 +277,13 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
 
                 // HACK: Wenn PayPal-Server nicht schnell genug antwortet, versuchen wir es automatisch solange, bis
                 // wir es hinkriegen. Kommt leider häufiger bei der Gegenseite vor.
-                bool success;
-                // The flag named success is set to true when the call times out, so the same
+                bool timedOut;
+                // timedOut is set to true when the call times out, so the same
                 // request is sent again until a call returns or cancellation is pending; a returned
                 // reply ends the loop with the flag false. Any other exception is thrown.
                 do
                 {
-                    success = false;
+                    timedOut = false;
                     try
                     {
                         response = client.TransactionSearch(request);
@@ -295,14 +294,14 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                     }
                     catch (TimeoutException)
                     {
-                        success = true;
+                        timedOut = true;
                         base.ProgressChangedEvent(Resources.ServerReconnect);
                     }
                 }
-                while (success && !backgroundWoker.CancellationPending);
+                while (timedOut && !backgroundWoker.CancellationPending);
 
                 // Abbruch während der Wiederholung: es gibt keine neue Antwort
-                if (success)
+                if (timedOut)
                 {
                     break;
                 }
@@ -518,8 +517,8 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                     foreach (PaymentTransactionSearchResultType item in
                         searchResponse.PaymentTransactions)
                     {
-                        var temp = (SandboxTransaction)item;
-                        destination.Add(temp);
+                        var transaction = (SandboxTransaction)item;
+                        destination.Add(transaction);
                     }
             }
             }
@@ -556,7 +555,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
             // With XmlSerializer, a false Specified flag leaves its element out of the request, so
             // Status and TransactionClass are not sent and the server does not filter by them;
             // EndDateSpecified is true, so the end date is sent.
-            var request = new TransactionSearchRequest(
+            return new TransactionSearchRequest(
                 // Die Sicherheitsparameter für Übertragung des Passworts als Klartext geschützt durch HTTPS
                 (CustomSecurityHeaderType)sandboxCredentials,
                 new TransactionSearchReq
@@ -575,8 +574,6 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                                                TransactionClassSpecified = false
                                            }
                 });
-
-            return request;
         }
 
         protected override void OnGetTransactionDetailsAsyncInternal(object sender, AccountTransactionDetailsEventArgs accountTransactionDetailsEventArgs)

@@ -373,7 +373,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
                                     // earlier on that week's Monday. On a Sunday that is the Sunday
                                     // before, so the week ending today is never used.
                                     toDate = DateTime.Today.AddDays(-1);
-                                    while ((int)toDate.DayOfWeek > 0)
+                                    while (toDate.DayOfWeek > DayOfWeek.Sunday)
                                     {
                                         toDate = toDate.AddDays(-1);
                                     }
@@ -414,8 +414,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
                                     // Any other range value falls back to today, from midnight to
                                     // 23:59:59.
                                     fromDate = DateTime.Today;
-                                    var toDateTime = DateTime.Today;
-                                    toDate = toDateTime.AddDays(1).AddSeconds(-1);
+                                    toDate = DateTime.Today.AddDays(1).AddSeconds(-1);
                                     break;
                                 }
 

@@ -15,7 +15,6 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
     {
         public static void HandleError(string errorContext, Exception ex)
         {
-            string context = errorContext;
             int type = -1;
             string message = string.Empty;
             string solution = string.Empty;
@@ -86,7 +85,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
 
             // The category numbers 1 to 5 set above are passed to the dialog together with the
             // caller's context text.
-            Torderel.Unternehmen.PaymentProvider.Common.Wpf.MessageDialog.ShowError(System.Windows.Application.Current.MainWindow, context, type, message, solution);
+            Torderel.Unternehmen.PaymentProvider.Common.Wpf.MessageDialog.ShowError(System.Windows.Application.Current.MainWindow, errorContext, type, message, solution);
         
         }
 

@@ -74,9 +74,9 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
                 return;
             }
             AccountsListView.Items.Remove(AccountsListView.Items[0]);
-            foreach (var strings in _accounts)
+            foreach (var account in _accounts)
             {
-                AccountsListView.Items.Add(strings[0]);
+                AccountsListView.Items.Add(account[0]);
             }
             AccountsListView.SelectedItem = AccountsListView.Items[0];
         }
@@ -150,12 +150,12 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
                 // before the password is written.
                 if (Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts[AccountsListView.SelectedIndex].Length == 19)
                 {
-                    var help = new string[20];
+                    var widenedAccount = new string[20];
                     for (int i = 0; i < 19; i++)
                     {
-                        help[i] = Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts[AccountsListView.SelectedIndex][i];
+                        widenedAccount[i] = Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts[AccountsListView.SelectedIndex][i];
                     }
-                    Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts[AccountsListView.SelectedIndex] = help;
+                    Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts[AccountsListView.SelectedIndex] = widenedAccount;
                     Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Save();
                 }
                 // Only name, user name, signature and password are overwritten; the other entries
@@ -233,8 +233,8 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
                 // A fixed filler stands in for the stored password so the box shows that one
                 // exists; resetting UserChangedPasswort makes OK keep the stored ciphertext
                 // instead of encrypting the filler.
-                var randomPassword = "zzzzzzzzzzzzzzzzzzzzz";
-                credentialsInput.passwordControl1.pswBox.Password = randomPassword;
+                var fillerPassword = "zzzzzzzzzzzzzzzzzzzzz";
+                credentialsInput.passwordControl1.pswBox.Password = fillerPassword;
                 credentialsInput.passwordControl1.UserChangedPasswort = false;
             }
             else

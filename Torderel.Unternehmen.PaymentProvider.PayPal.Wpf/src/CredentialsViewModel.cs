@@ -16,9 +16,9 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
     {
         protected CredentialModelBase Model { get; set; }
 
-        public CredentialsViewModel(ICredentials defaultValue)
+        public CredentialsViewModel(ICredentials credentials)
         {
-            Model = (CredentialModelBase)defaultValue;
+            Model = (CredentialModelBase)credentials;
             // Computed once here because the handler below only runs on later changes.
             Appropriate = Model.IsAppropriate();
             Model.PropertyChanged += (sender, e) =>

@@ -116,11 +116,11 @@ namespace Torderel.Unternehmen.PaymentProvider
                                                                         if (model.DuoRightsManager.IsChecked &&
                                                                             !model.DuoRightsManager.CurrentRights)
                                                                         {
-                                                                            ProgressChangedEvent((object)Resources.AccessDenied);
+                                                                            ProgressChangedEvent(Resources.AccessDenied);
                                                                         }
                                                                         else
                                                                         {
-                                                                            ProgressChangedEvent((object)Resources.Ready);
+                                                                            ProgressChangedEvent(Resources.Ready);
                                                                         }
                                                                     };
         }

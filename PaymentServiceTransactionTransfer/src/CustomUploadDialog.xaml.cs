@@ -30,7 +30,7 @@ namespace Torderel.Unternehmen.PaymentProvider
         /// </summary>
         private void ImportProtokollLink_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            string url = Properties.Settings.Default.DocumentManagementUrl;;
+            string url = Properties.Settings.Default.DocumentManagementUrl;
             if (Properties.Settings.Default.Consutant > 0 && Properties.Settings.Default.Client > 0)
             {
                 // Appends with & rather than ?, so the configured URL is expected to already carry

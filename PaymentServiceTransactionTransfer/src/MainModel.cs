@@ -53,8 +53,7 @@ namespace Torderel.Unternehmen.PaymentProvider
                             .ForEach(a => a.TransactionRefreshFinished -= TransactionRefreshFinished);
                     }
                 };
-            string commandLine = Environment.CommandLine;
-            Console.WriteLine(commandLine);
+            Console.WriteLine(Environment.CommandLine);
         }
         
         /// <summary>

@@ -108,7 +108,7 @@ namespace Torderel.Unternehmen.PaymentProvider
         {
             // Wraps the current CashLedger in a fresh view model. When the property holds a view
             // model, its implicit conversion supplies the underlying model.
-            model.CashLedger = new CashLedgerViewModel(((MainWindowModel)(this.DataContext)).CashLedger);
+            model.CashLedger = new CashLedgerViewModel(model.CashLedger);
         }
 
         #endregion

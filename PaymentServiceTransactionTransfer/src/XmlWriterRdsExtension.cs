@@ -34,7 +34,7 @@ namespace Torderel.Unternehmen.PaymentProvider
           defaultSettings = new XmlWriterSettings()
           {
             CheckCharacters = true,
-            CloseOutput = true & true,
+            CloseOutput = true,
             ConformanceLevel = ConformanceLevel.Document,
             Encoding = System.Text.Encoding.UTF8,
             Indent = false,

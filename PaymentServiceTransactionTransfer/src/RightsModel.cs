@@ -430,14 +430,14 @@ namespace Torderel.Unternehmen.PaymentProvider
         /// </summary>
         /// <param name="berater">Consultant.</param>
         /// <param name="mandant">Client.</param>
-        /// <param name="adtomId">Id of the service to check the permission.</param>
+        /// <param name="atomId">Id of the service to check the permission.</param>
         /// <returns>The permission for the specified consultant/client and TORDEREL Duo service</returns>
-        private bool GetRightInfo(string berater, string mandant, Int32 adtomId)
+        private bool GetRightInfo(string berater, string mandant, Int32 atomId)
         {
             // Only an _atomRecht of exactly 1 counts as granted. Null, 0 or any other number
             // yields false.
-            TORechteInfo b = this.BwWSClient.rechteInfoAbfragen(berater, mandant, adtomId);
-            return b._atomRecht.GetValueOrDefault() == 1;
+            TORechteInfo rechteInfo = this.BwWSClient.rechteInfoAbfragen(berater, mandant, atomId);
+            return rechteInfo._atomRecht.GetValueOrDefault() == 1;
         }
 
         /// <summary>

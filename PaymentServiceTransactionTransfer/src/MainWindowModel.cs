@@ -35,7 +35,7 @@ namespace Torderel.Unternehmen.PaymentProvider
     private int progressPercentage = int.MinValue;
     private MainModel model;
     private CashLedgerViewModel cashLedger;
-    private object selecetedItem;
+    private object selectedItem;
     private ObservableCollection<IWpfAccount> accountViews;
     private string state;
     #endregion
@@ -52,7 +52,7 @@ namespace Torderel.Unternehmen.PaymentProvider
 
       this.AccountViews = new ObservableCollection<IWpfAccount>();
 
-      AccountManager = new ProviderManagerViewModel();
+      ProviderManager = new ProviderManagerViewModel();
       // On a first run with no stored account entries, an initial entry is created from the
       // current global settings.
       if (Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts == null || Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.Accounts.Count == 0)
@@ -88,14 +88,14 @@ namespace Torderel.Unternehmen.PaymentProvider
 
     public object SelectedItem
     {
-      get { return this.selecetedItem; }
+      get { return this.selectedItem; }
 
       set
       {
         // Re-selecting the same item changes nothing, so the progress bar keeps its state.
-        if (this.selecetedItem != value)
+        if (this.selectedItem != value)
         {
-          this.selecetedItem = value;
+          this.selectedItem = value;
           // Any -1 hides the progress bar (see ProgessVisible) when the user selects a different
           // item.
           this.ProgressPercentage = -1;
@@ -115,7 +115,7 @@ namespace Torderel.Unternehmen.PaymentProvider
       }
     }
 
-    protected ProviderManagerViewModel AccountManager { get; set; }
+    protected ProviderManagerViewModel ProviderManager { get; set; }
 
     public string State
     {
@@ -200,7 +200,7 @@ namespace Torderel.Unternehmen.PaymentProvider
       {
         ExecuteHandler = (param) =>
         {
-          var provider = this.AccountManager.ChooseProvider();
+          var provider = this.ProviderManager.ChooseProvider();
           provider.ProgressChanged += this.OnProgressChangedEvent;
 
           // The account in use keeps this session's ledger settings in its slots.

@@ -62,9 +62,9 @@ namespace Torderel.Unternehmen.PaymentProvider
             };
             // Every notification of the rights model, such as CashLedgerRight or IsChecked, is
             // re-raised from this model under the same name, so bindings can target this model.
-            this.DuoRightsManager.PropertyChanged += (inneSender, inneE) =>
+            this.DuoRightsManager.PropertyChanged += (sender, e) =>
             {
-                this.NotifyPropertyChangedEvent(inneE.PropertyName);
+                this.NotifyPropertyChangedEvent(e.PropertyName);
             };
             // Raised only for checks that were not cancelled, so the four access flags follow the
             // most recent uncancelled run.
@@ -83,12 +83,12 @@ namespace Torderel.Unternehmen.PaymentProvider
             // The notification name is "Items." followed by the action, for example "Items.Add".
             // Removing the last entry clears Dirty. Any other change, including the Reset raised
             // by Clear, sets it.
-            this.items.CollectionChanged += (inneSender, inneE) =>
+            this.items.CollectionChanged += (sender, e) =>
             {
-                this.NotifyPropertyChangedEvent(string.Format("Items.{0}", inneE.Action.ToString()));
-                if (inneSender is ObservableCollection<INotifyPropertyChanged> &&
-                    inneE.Action == NotifyCollectionChangedAction.Remove &&
-                    ((ObservableCollection<INotifyPropertyChanged>)inneSender).Count == 0)
+                this.NotifyPropertyChangedEvent(string.Format("Items.{0}", e.Action.ToString()));
+                if (sender is ObservableCollection<INotifyPropertyChanged> &&
+                    e.Action == NotifyCollectionChangedAction.Remove &&
+                    ((ObservableCollection<INotifyPropertyChanged>)sender).Count == 0)
                 {
                     this.Dirty = false;
                 }
@@ -409,8 +409,8 @@ namespace Torderel.Unternehmen.PaymentProvider
         {
             // A new adapter per call receives the whole model, including its settings and entries,
             // and returns the number of entries sent, or 0 when the transfer failed.
-            var a = new DuoCashLedgerAdapter();
-            var result = a.Upload(this);
+            var adapter = new DuoCashLedgerAdapter();
+            var result = adapter.Upload(this);
             this.Dirty = result == 0;
             return result;
         }

@@ -585,7 +585,7 @@ namespace Torderel.Unternehmen.PaymentProvider
                                       try
                                       {
                                       Items.Cast<ICashLedgerItem>().Where(item => item.Type == CashLedgerItemType.Fee).ToList().ForEach(
-                                          (ICashLedgerItem grossItem) => grossItem.AccountNo = model.FeeAccount);
+                                          (ICashLedgerItem feeItem) => feeItem.AccountNo = model.FeeAccount);
                                       }
                                       catch (Exception)
                                       {

@@ -116,11 +116,11 @@ namespace Torderel.Unternehmen.PaymentProvider
                                                                         if (model.DuoRightsManager.IsChecked &&
                                                                             !model.DuoRightsManager.CurrentRights)
                                                                         {
-                                                                            ProgressChangedEvent((object)Resources.AccessDenied);
+                                                                            ProgressChangedEvent(Resources.AccessDenied);
                                                                         }
                                                                         else
                                                                         {
-                                                                            ProgressChangedEvent((object)Resources.Ready);
+                                                                            ProgressChangedEvent(Resources.Ready);
                                                                         }
                                                                     };
         }
@@ -585,7 +585,7 @@ namespace Torderel.Unternehmen.PaymentProvider
                                       try
                                       {
                                       Items.Cast<ICashLedgerItem>().Where(item => item.Type == CashLedgerItemType.Fee).ToList().ForEach(
-                                          (ICashLedgerItem grossItem) => grossItem.AccountNo = model.FeeAccount);
+                                          (ICashLedgerItem feeItem) => feeItem.AccountNo = model.FeeAccount);
                                       }
                                       catch (Exception)
                                       {

@@ -21,7 +21,7 @@ namespace Torderel.Unternehmen.PaymentProvider
     using Torderel.Unternehmen.PaymentProvider.Properties;
     using System.Windows.Input;
 
-    public class CashLedgerViewModel : NotifyPropertyChangedBase, IDisposable, INotifyProgessChanged
+    public class CashLedgerViewModel : NotifyPropertyChangedBase, IDisposable, INotifyProgressChanged
     {
         /// <summary>
         /// Holds all ledger data and settings; apart from the cached upload flag and the lazily
@@ -40,7 +40,7 @@ namespace Torderel.Unternehmen.PaymentProvider
 
         private ICommand openRightsManagement;
 
-        #region [INotifyProgessChanged Interface]
+        #region [INotifyProgressChanged Interface]
         public event ProgressChangedEventHandler ProgressChanged;
 
         /// <summary>

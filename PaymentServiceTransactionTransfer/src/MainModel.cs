@@ -37,7 +37,7 @@ namespace Torderel.Unternehmen.PaymentProvider
                     if (e.Action == NotifyCollectionChangedAction.Add)
                     {
                         e.NewItems.Cast<IAccount>().ToList()
-                            .ForEach(a => a.TansactionsChanged += OnAccountTansactionsChanged);
+                            .ForEach(a => a.TransactionsChanged += OnAccountTransactionsChanged);
                         e.NewItems.Cast<IAccount>().ToList()
                             .ForEach(a => a.TransactionRefreshStarted += TransactionRefreshStarted);  // progressindikator anzeigen abfrage startet
                         e.NewItems.Cast<IAccount>().ToList()
@@ -46,7 +46,7 @@ namespace Torderel.Unternehmen.PaymentProvider
                     else if (e.OldItems != null)
                     {
                         e.OldItems.Cast<IAccount>().ToList()
-                            .ForEach(a => a.TansactionsChanged -= OnAccountTansactionsChanged);
+                            .ForEach(a => a.TransactionsChanged -= OnAccountTransactionsChanged);
                         e.OldItems.Cast<IAccount>().ToList()
                             .ForEach(a => a.TransactionRefreshStarted -= TransactionRefreshStarted);
                         e.OldItems.Cast<IAccount>().ToList()
@@ -77,7 +77,7 @@ namespace Torderel.Unternehmen.PaymentProvider
         /// <summary>
         /// Event Handler fr CollectionChanged
         /// </summary>
-        private void OnAccountTansactionsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        private void OnAccountTransactionsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (e.Action == NotifyCollectionChangedAction.Add)
             {

@@ -3,7 +3,7 @@
  * handler fills the event-argument object with balance, currency or transaction results, and the
  * account then copies those results into its own observable state. Transactions live in an
  * observable collection. Its add and remove notifications attach or detach a handler on each item
- * and are forwarded as TansactionsChanged after conversion through the provider. Property changes
+ * and are forwarded as TransactionsChanged after conversion through the provider. Property changes
  * are announced either with an explicit name or by reading the calling setter from the stack.
  * Alongside sit a dictionary-backed credential store, a reflection-driven text builder that fills
  * a format template from property paths, and error carriers for provider failures.
@@ -117,7 +117,7 @@ public abstract class NotifyPropertyChangedBase : INotifyPropertyChanged
 } // class NotifyPropertyChangedBase
 
 
-public abstract class AccountBase : NotifyPropertyChangedBase, IAccount, INotifyProgessChanged
+public abstract class AccountBase : NotifyPropertyChangedBase, IAccount, INotifyProgressChanged
 {
     public AccountBase(IPaymentProvider provider)
     {
@@ -244,7 +244,7 @@ public abstract class AccountBase : NotifyPropertyChangedBase, IAccount, INotify
     /// </summary>
     protected void TransactionsChangedEvent(NotifyCollectionChangedAction action, IEnumerable<INotifyPropertyChanged> sourceItems)
     {
-        var temp = TansactionsChanged;
+        var temp = TransactionsChanged;
 
         if (temp != null)
         {
@@ -260,7 +260,7 @@ public abstract class AccountBase : NotifyPropertyChangedBase, IAccount, INotify
 
     private void TransactionsChangedEvent(object sender, NotifyCollectionChangedEventArgs e)
     {
-        var temp = TansactionsChanged;
+        var temp = TransactionsChanged;
 
         if (temp != null)
         {
@@ -268,7 +268,7 @@ public abstract class AccountBase : NotifyPropertyChangedBase, IAccount, INotify
         }
     }
 
-    public event NotifyCollectionChangedEventHandler TansactionsChanged;
+    public event NotifyCollectionChangedEventHandler TransactionsChanged;
 
     /// <summary>
     /// Nothing happens without a handler, leaving Balance, Currency and Busy untouched. Busy is

@@ -14,7 +14,7 @@ namespace Torderel.Unternehmen.PaymentProvider.Common
 /// </summary>
 public interface IAccount
 {
-    event NotifyCollectionChangedEventHandler TansactionsChanged;
+    event NotifyCollectionChangedEventHandler TransactionsChanged;
     event EventHandler TransactionRefreshStarted;
     event EventHandler TransactionRefreshFinished;
 
@@ -47,7 +47,7 @@ public interface IPaymentProvider
 /// <summary>
 /// Reports progress messages; LastMessage keeps the text of the latest one.
 /// </summary>
-public interface INotifyProgessChanged
+public interface INotifyProgressChanged
 {
     event ProgressChangedEventHandler ProgressChanged;
 

@@ -10,7 +10,7 @@ using System.ComponentModel;
 
 namespace Torderel.Unternehmen.PaymentProvider.Common
 {
-public abstract class ProviderBase : IPaymentProvider, INotifyProgessChanged
+public abstract class ProviderBase : IPaymentProvider, INotifyProgressChanged
 {
     public abstract string Caption { get; }
 

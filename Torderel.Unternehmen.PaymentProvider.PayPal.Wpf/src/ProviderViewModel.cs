@@ -10,7 +10,7 @@ using System;
 
 namespace Torderel.Unternehmen.PaymentProvider.PayPal.Wpf
 {
-    public class ProviderViewModel : ProviderViewModelBase, INotifyProgessChanged
+    public class ProviderViewModel : ProviderViewModelBase, INotifyProgressChanged
     {
         public ProviderViewModel()
         {

@@ -198,7 +198,7 @@ namespace PayPal.Tests
         {
             var account = new AccountModel(ProviderModelFactory.CreateInstance());
             var changes = new List<string>();
-            account.TansactionsChanged += (sender, e) => changes.Add(e.Action + " " + string.Join(",", (e.Action == NotifyCollectionChangedAction.Add ? e.NewItems : e.OldItems).Cast<ICashLedgerItem>().Select(i => i.Type)));
+            account.TransactionsChanged += (sender, e) => changes.Add(e.Action + " " + string.Join(",", (e.Action == NotifyCollectionChangedAction.Add ? e.NewItems : e.OldItems).Cast<ICashLedgerItem>().Select(i => i.Type)));
             var upload = Transaction("T1");
             upload.ToUpload = true;
             var held = Transaction("T2");

@@ -4,7 +4,7 @@
  */
 namespace Torderel.Unternehmen.PaymentProvider.Common.Wpf
 {
-public interface IWpfPaymentProvider : INotifyProgessChanged
+public interface IWpfPaymentProvider : INotifyProgressChanged
 {
     /// <summary>
     /// Returns null when the user cancels or the account could not be opened.

@@ -84,7 +84,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
                         }
                     };
 
-            InformationTextCreator = BuildTextCreator(_ => this.DefaultInformation(), GetInformationStrtegie());
+            InformationTextCreator = BuildTextCreator(_ => this.DefaultInformation(), GetInformationStrategy());
             InvoiceIdCreator = BuildTextCreator(_ => this.DefaultInvoiceId(), GetInvoiceIdStrategy());
             BookingTextCreator = BuildTextCreator(_ => this.DefaultText(), GetBookingTextStrategy());
             // The cost ids have an empty default, unlike the other texts.
@@ -430,7 +430,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
             return ReplaceInvalidCharacters(result.ToString());
         }
 
-        protected virtual string GetInformationStrtegie()
+        protected virtual string GetInformationStrategy()
         {
             return Torderel.Unternehmen.PaymentProvider.PayPal.Properties.Settings.Default.InformationStrategy;
         }

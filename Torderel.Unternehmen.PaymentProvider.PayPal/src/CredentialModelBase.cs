@@ -88,7 +88,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
                 this.NotifyPropertyChangedEvent("Username");
                 // Every username change repeats the certificate search and may replace or clear
                 // Certificate, which in turn changes CredentialType.
-                IsCretificatAvailAble();
+                IsCertificateAvailable();
             }
         }
 
@@ -210,7 +210,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
                        !String.IsNullOrEmpty(this.Password);
 
             test = test && ((!String.IsNullOrEmpty(this.Signature) && this.IsSignaturCredential()) ||
-                            (this.IsCretificatAvailAble() && this.CredentialType == AuthentificationType.Certificate));
+                            (this.IsCertificateAvailable() && this.CredentialType == AuthentificationType.Certificate));
 
             // A successful check also saves the settings: the signature is stored for signature
             // login and emptied otherwise.
@@ -240,7 +240,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
         /// not currently valid, and takes the first. An empty username finds nothing and sets
         /// Certificate to null. An exception while opening or searching the store returns false.
         /// </summary>
-        public bool IsCretificatAvailAble()
+        public bool IsCertificateAvailable()
         {
             try
             {

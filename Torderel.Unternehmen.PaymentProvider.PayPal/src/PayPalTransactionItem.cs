@@ -122,11 +122,11 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
             return Settings.Default.FeeCost2Strategy;
         }
 
-        protected override string GetInformationStrtegie()
+        protected override string GetInformationStrategy()
         {
             if(string.IsNullOrEmpty(Settings.Default.FeeInformationStrategy))
             {
-                return base.GetInformationStrtegie();
+                return base.GetInformationStrategy();
             }
             return Settings.Default.FeeInformationStrategy;
         }

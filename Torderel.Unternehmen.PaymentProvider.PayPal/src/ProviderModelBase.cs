@@ -178,10 +178,10 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal
       OnGetTransactionDetailsAsyncInternal(sender, accountTransactionDetailsEventArgs);
     }
 
-    protected abstract void LoadTransactionsServersidePaged(BackgroundWorker backgroundWoker,
+    protected abstract void LoadTransactionsServersidePaged(BackgroundWorker backgroundWorker,
       AccountTransactionRefreshRequestEventArgs e);
 
-    protected abstract void LoadTransactionsEquablyPaged(BackgroundWorker backgroundWoker,
+    protected abstract void LoadTransactionsEquablyPaged(BackgroundWorker backgroundWorker,
       AccountTransactionRefreshRequestEventArgs e);
 
     /// <summary>

@@ -373,13 +373,13 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.File
     /// Never reached through RefreshTransactionsInternal, which this class overrides without
     /// calling the base version.
     /// </summary>
-    protected override void LoadTransactionsServersidePaged(BackgroundWorker backgroundWoker,
+    protected override void LoadTransactionsServersidePaged(BackgroundWorker backgroundWorker,
       AccountTransactionRefreshRequestEventArgs e)
     {
       throw new NotSupportedException();
     }
 
-    protected override void LoadTransactionsEquablyPaged(BackgroundWorker backgroundWoker,
+    protected override void LoadTransactionsEquablyPaged(BackgroundWorker backgroundWorker,
       AccountTransactionRefreshRequestEventArgs e)
     {
       throw new NotSupportedException();

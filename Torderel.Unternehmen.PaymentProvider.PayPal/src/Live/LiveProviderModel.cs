@@ -216,7 +216,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
         /// error moves the end date back to the oldest returned timestamp, and the loop stops once
         /// a search returns without errors.
         /// </summary>
-        protected override void LoadTransactionsServersidePaged(BackgroundWorker backgroundWoker, AccountTransactionRefreshRequestEventArgs e)
+        protected override void LoadTransactionsServersidePaged(BackgroundWorker backgroundWorker, AccountTransactionRefreshRequestEventArgs e)
         {
             var liveCredentials = (LiveCredentialModel)e.Credentials;
 
@@ -261,7 +261,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                         timedOut = true;
                         this.ProgressChangedEvent(Resources.ServerReconnect);
                     }
-                } while (timedOut && !backgroundWoker.CancellationPending);
+                } while (timedOut && !backgroundWorker.CancellationPending);
 
                 // Cancelled while retrying: there is no new response to read.
                 if (timedOut)
@@ -304,12 +304,12 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                         throw searchResult.Errors.ToException();
                     }
                 }
-            } while (result.TransactionSearchResponse1.Errors != null && !backgroundWoker.CancellationPending);
+            } while (result.TransactionSearchResponse1.Errors != null && !backgroundWorker.CancellationPending);
 
             recorder.WriteFile();
 
             // A cancelled load yields an empty result instead of a partial one.
-            if (backgroundWoker != null && backgroundWoker.CancellationPending)
+            if (backgroundWorker != null && backgroundWorker.CancellationPending)
             {
                 e.Result.Clear();
             }
@@ -320,7 +320,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
         /// fails, the attempt is discarded, the slice count is doubled and the whole range is
         /// loaded again until one attempt succeeds.
         /// </summary>
-        protected override void LoadTransactionsEquablyPaged(BackgroundWorker backgroundWoker, AccountTransactionRefreshRequestEventArgs e)
+        protected override void LoadTransactionsEquablyPaged(BackgroundWorker backgroundWorker, AccountTransactionRefreshRequestEventArgs e)
         {
             var liveCredentials = (LiveCredentialModel)e.Credentials;
 
@@ -351,7 +351,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                 // when cancellation is requested.
                 for (int i = 0; i < (pageCount - 1) && success != false; i++)
                 {
-                    if (backgroundWoker != null && backgroundWoker.CancellationPending)
+                    if (backgroundWorker != null && backgroundWorker.CancellationPending)
                     {
                         break;
                     }
@@ -366,7 +366,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                 {
                     // After a cancellation the success flag is still true, so this break also
                     // leaves the outer retry loop.
-                    if (backgroundWoker != null && backgroundWoker.CancellationPending)
+                    if (backgroundWorker != null && backgroundWorker.CancellationPending)
                     {
                         break;
                     }
@@ -400,7 +400,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Live
                 }
             } while (!success);
 
-            if (backgroundWoker != null && backgroundWoker.CancellationPending)
+            if (backgroundWorker != null && backgroundWorker.CancellationPending)
             {
                 e.Result.Clear();
             }

@@ -245,7 +245,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
         /// on the first reply without errors, on any other error, which is thrown, or on
         /// cancellation.
         /// </summary>
-        protected override void LoadTransactionsServersidePaged(BackgroundWorker backgroundWoker, AccountTransactionRefreshRequestEventArgs e)
+        protected override void LoadTransactionsServersidePaged(BackgroundWorker backgroundWorker, AccountTransactionRefreshRequestEventArgs e)
         {
             var sandboxCredentials = (SandboxCredentialModel)e.Credentials;
 
@@ -298,7 +298,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                         base.ProgressChangedEvent(Resources.ServerReconnect);
                     }
                 }
-                while (timedOut && !backgroundWoker.CancellationPending);
+                while (timedOut && !backgroundWorker.CancellationPending);
 
                 // Abbruch während der Wiederholung: es gibt keine neue Antwort
                 if (timedOut)
@@ -344,11 +344,11 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                     throw searchResponse.Errors.ToException();
                 }
             }
-        while (searchResponse.Errors != null && !backgroundWoker.CancellationPending);
+        while (searchResponse.Errors != null && !backgroundWorker.CancellationPending);
 
             recorder.WriteFile();
 
-            if (backgroundWoker != null && backgroundWoker.CancellationPending)
+            if (backgroundWorker != null && backgroundWorker.CancellationPending)
             {
                 // On cancellation the partly filled result is discarded, so the caller never
                 // receives a partial list from a cancelled load.
@@ -362,7 +362,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
         /// are discarded, pageCount is doubled and the whole range is read again, until one full
         /// pass succeeds.
         /// </summary>
-        protected override void LoadTransactionsEquablyPaged(BackgroundWorker backgroundWoker, AccountTransactionRefreshRequestEventArgs e)
+        protected override void LoadTransactionsEquablyPaged(BackgroundWorker backgroundWorker, AccountTransactionRefreshRequestEventArgs e)
         {
             var sandboxCredentials = (SandboxCredentialModel)e.Credentials;
 
@@ -405,7 +405,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                 for (int index = 0; index < pageCount - 1 && success != false; index++)
                 {
                     // Abarbeitung des Backgroundworkers?
-                    if (backgroundWoker != null && backgroundWoker.CancellationPending)
+                    if (backgroundWorker != null && backgroundWorker.CancellationPending)
                     {
                         // Leaves only the for loop; success is still true, so the cancellation
                         // check before the last page then leaves the outer loop as well.
@@ -430,7 +430,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
                 if (success)
                 {
                     // Restübertragung der letzten Sekunden
-                    if (backgroundWoker != null && backgroundWoker.CancellationPending)
+                    if (backgroundWorker != null && backgroundWorker.CancellationPending)
                     {
                         break;
                     }
@@ -467,7 +467,7 @@ namespace Torderel.Unternehmen.PaymentProvider.PayPal.Sandbox
             }
             while (!success);
 
-            if (backgroundWoker != null && backgroundWoker.CancellationPending)
+            if (backgroundWorker != null && backgroundWorker.CancellationPending)
             {
                 e.Result.Clear();
             }

@@ -2,7 +2,7 @@
  * Main view model that gathers ledger entries from all accounts into one cash ledger model. Adding
  * an account to Accounts subscribes to its transaction changes and its refresh start and finish
  * events, which keep CashLedger and its DataRefreshing flag in step; removing an account
- * unsubscribes them. OnCollectCashLedgerIetems rebuilds the ledger from scratch. Dispose copies
+ * unsubscribes them. OnCollectCashLedgerItems rebuilds the ledger from scratch. Dispose copies
  * the current form settings into the selected stored account and saves both settings stores.
  */
 namespace Torderel.Unternehmen.PaymentProvider
@@ -113,7 +113,7 @@ namespace Torderel.Unternehmen.PaymentProvider
         /// <summary>
         /// Collect and convert all trancactions of each account into cash ledger items
         /// </summary>
-        public void OnCollectCashLedgerIetems()
+        public void OnCollectCashLedgerItems()
         {
             // Clearing first stops items from an earlier collection appearing twice, since each
             // account's full converted list is added again.

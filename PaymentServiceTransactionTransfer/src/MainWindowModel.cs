@@ -350,7 +350,7 @@ namespace Torderel.Unternehmen.PaymentProvider
     {
       return new GenericCommand(this)
       {
-        ExecuteHandler = (param) => this.model.OnCollectCashLedgerIetems(),
+        ExecuteHandler = (param) => this.model.OnCollectCashLedgerItems(),
         CanExecuteHandler = (param) => this.model.Accounts != null && this.model.Accounts.Count > 0,
         HostPropertyThatChangesCanExecute = "AccountViews"
       };

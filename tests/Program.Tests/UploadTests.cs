@@ -37,7 +37,7 @@ namespace Program.Tests
             Assert.False(ledger.DataRefreshing);
             Assert.Equal(new[] { "Gross 1360", "Fee 4970", "Gross 1360", "Fee 4970", "Gross 1360" },
                 ledger.Items.Cast<ICashLedgerItem>().Select(e => e.Type + " " + e.AccountNo));
-            main.OnCollectCashLedgerIetems();
+            main.OnCollectCashLedgerItems();
             Assert.Equal(5, ledger.Items.Count);
             Assert.True(ledger.Dirty);
 
